@@ -1,0 +1,1037 @@
+using FlasherCommunicator.ChecksumCRC;
+using FlasherCommunicator.Command;
+using FlasherCommunicator.CommandStrcture;
+using FlasherCommunicator.FlasherDefinitions;
+using FlasherCommunicator.FlasherMessage;
+using FlasherCommunicator.HexFileValidation;
+using FlasherCommunicator.Interface;
+using FlasherCommunicator.Utilities;
+using FlasherLogger.AbstractFlasher;
+using FlasherLogger.FactoryFlasher;
+using FlasherLogger.FlasherEnums;
+using FlasherLogger.FlasherInterface;
+using DeviceCommunicator.DeviceInterface;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using System.Threading;
+
+namespace FlasherCommunicator.WorkFlow
+{
+    public abstract class AbstractSubsystemWorkFlow : ISubsystemWorkFlow
+    {
+        public event EventHandler ProgressChanged;
+
+        public event EventHandler DeviceResponse;
+
+        public event EventHandler ConnectionStatus;
+
+        public event EventHandler<Enum> MessageBoxResponse;
+
+        AbstractLogger abstractLogger = new FactoryLogger();
+
+        private const int not_in_commision_error = 101;
+        private ILogger fileLogger;
+        private IDeviceCommunicator devType;
+        private ProcessLoopCardData file_validation = new ProcessLoopCardData();
+        private FlashAction faction;
+        private string frx_msg;
+        private string recievedMessage = string.Empty;
+        private string rec_msgcheck = string.Empty;
+        private readonly byte[] chip_guardata = new byte[256];
+        private readonly byte[] ftx_pagesent = new byte[256];
+
+ 
+        private bool fFailed;
+        private int fCounter;
+
+        private int crc_checksum;
+        private int first_pageaddrs = 0xC000;
+        private int FStxPos;
+        private int FEtxPos;
+        private TRxStates serial_io_result;
+        private string frx_input = string.Empty;
+        private string frx_buff = string.Empty;
+        private TRxStates frx_states;
+        private int pCount;
+        private int FpageSEnt;
+
+        private int progress;
+        private int no_response;
+        private string file_name;
+        private string log_msg = string.Empty;
+        private bool device_connectionstatus;
+        private string dir_name = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Prirator Tools\\FlasherLogger");
+        byte loop_driver_index;
+        int rec_loop_count;
+        
+        public TProcessor processor;
+ 
+        readonly int len_two_five_six = 256;
+        readonly int len_Two_Five_Five = 255;
+        readonly int len_Two = 2;
+        readonly int len_Twenty = 20;
+        readonly int len_Fifty = 50;
+        readonly int len_Hundred = 100;
+        readonly int len_Thousand = 1000;
+        readonly int len_One = 1;
+        readonly int len_Three = 3;
+
+        public AbstractSubsystemWorkFlow()
+        {
+            CreateLog();
+        }
+
+       
+        /// <summary>
+        /// Creates the log.
+        /// </summary>
+        private void CreateLog()
+        {
+            if (!Directory.Exists(dir_name))
+            {
+                Directory.CreateDirectory(dir_name);
+            }
+            file_name = Path.Combine(dir_name, "Logger.txt");
+            fileLogger = this.abstractLogger.GetLogType(LogTypes.File);
+            UpdateHexInfotoFile();
+        }
+
+        /// <summary>
+        /// Updates the hexinfotofile.
+        /// </summary>
+        private void UpdateHexInfotoFile()
+        {
+            this.fileLogger.RecordLog(LogLevel.Info, "------Flashing Started------", file_name);
+            this.fileLogger.RecordLog(LogLevel.Info, "Hex File: " + FlasherGlobalDefinitions.HexFileName, file_name);
+            this.fileLogger.RecordLog(LogLevel.Info, "Processor: " + FlasherGlobalDefinitions.Processor.ToString(), file_name);
+            this.fileLogger.RecordLog(LogLevel.Info, "PCB No: " + FlasherGlobalDefinitions.PcbNo.ToString(), file_name);
+        }
+        
+        /// <summary>
+        /// Initializes the device communicator.
+        /// </summary>        
+        /// <param name="device_communicator">The device_communicator.</param>
+        public void InitialiseDeviceCommunicator(IDeviceCommunicator device_communicator)
+        {
+            devType = device_communicator;
+        }
+
+        /// <summary>
+        /// Flashes the device.
+        /// </summary>
+        /// <param name="loopCardNumber">The loop card number.</param>
+        public void FlashDevice(int loopCardNumber = 0)
+        {
+            try
+            {
+                loop_driver_index = (byte)(loopCardNumber + 3);
+                FpageSEnt = 0;
+                bool executeCMND = false;
+
+                if (FlasherGlobalDefinitions.ProgramMethods == TProgramMethods.program_INDIRECT_INTEGRATED_SUB_SYSTEM)
+                {
+                    TProgramControl.Program_via_basecard = true;
+                }
+                if (FlasherGlobalDefinitions.ProgramMethods != 0)
+                {
+                    executeCMND = true;
+                    faction = FlashAction.Flash_Action_Chip_Program;
+                }
+                if (executeCMND)
+                {
+                    FlasherGlobalDefinitions.TiDArray = FileInformation.IdCode;
+                    FlasherGlobalDefinitions.flashCounter = 1;
+                    FlasherGlobalDefinitions.fPage1 = true;
+                    fCounter = 1;
+                }
+                if (TProgramControl.Program_via_basecard)
+                {
+                    FState = FlastStates.flash_ENQUIRE_BASECARD_HAS_THIS_SUBSYSTEM;
+                    DataTransmit();
+                }
+                else if (TProgramControl.Program_methods_available == 0)
+                {
+                    FlasherGlobalDefinitions.TiDArray = FileInformation.IdCode;
+                    FState = FlastStates.flash_INITIALISATION_STAGE;
+                    DataTransmit();
+                }
+                else
+                {
+                    NoResponse = 3;
+                }
+            }
+            catch (Exception)
+            {
+                NoResponse = 1;
+            }
+        }
+
+        /// <summary>
+        /// Datas the transmit.
+        /// </summary>
+        private void DataTransmit()
+        {
+            string strRawDataPacket;
+            byte[] data = new byte[10];
+            FlasherGlobalDefinitions.FReplyExpected = false;
+            FlasherGlobalDefinitions.FRxMes = string.Empty;
+            FlasherGlobalDefinitions.FQtyBytesExpected = 0;
+            FlasherGlobalDefinitions.TRxcount = 0;
+            switch (FState)
+            {
+                case FlastStates.flash_ENQUIRE_BASECARD_HAS_THIS_SUBSYSTEM:
+                    byte SendAddress = 0x14;
+                    MakeandSendPacket(SendAddress.ToString("X") + FlasherGlobalDefinitions.Code.ToString("X"));
+                    Thread.Sleep(2000);
+                    break;
+                case FlastStates.flash_INITIALISATION_STAGE_VIA_BASECARD:
+                    byte Destination = 0x13;
+
+                    strRawDataPacket = Destination.ToString("X");
+
+                    strRawDataPacket = strRawDataPacket + TProgramControl.Base_card_subsystem.Selected_index.ToString("X2");
+                    byte[] formulatedData = this.MakePacket(50, 0, strRawDataPacket);
+                    this.SendFlashMessage(formulatedData, 1, 0);
+                    break;
+                case FlastStates.flash_USER_SET_BOOT_MODE_ON_PANEL_PERIPHERAL:
+                    SendFlashMessage(data = CommandFramer.CMND_USER_SET_BOOT_MODE_ON_PANEL_PERIPHERAL(), 1, 1000);
+                    break;
+                case FlastStates.flash_INITIALISATION_STAGE:
+                    SendFlashMessage(data = new byte[1], 0, 0);
+                    break;
+                case FlastStates.flash_INITIALISATION_STAGE_1_15:
+                    for (int i = 0; i < 15; i++)
+                    {
+                        this.SendFlashMessage(new byte[1], 0, 0);
+                        Thread.Sleep(10);
+                    }
+                    fCounter = 16;
+                    this.TXCompleteHandler();
+                    break;
+                case FlastStates.flash_INITIALISATION_STAGE_16:
+                    byte bInitByte = 0xB0;
+                    data = new byte[] { bInitByte };
+                    SendFlashMessage(data, 1, 0);
+                    break;
+                case FlastStates.flash_SET_BAUD_RATE:
+                    byte tBaudRate = 0xB2;
+                    data = new byte[] { tBaudRate };
+                    SendFlashMessage(data, 1, 0);
+                    break;
+                case FlastStates.flash_READ_BOOT_VERSION:
+                    SendFlashMessage(data = CommandFramer.CMND_READ_BOOT_VERSION(), 8, 0);
+                    break;
+                case FlastStates.flash_CLEAR_STATUS:
+                    SendFlashMessage(data = CommandFramer.CMND_PROGRAM_CLEAR_STATUS(), 0, 0);
+                    break;
+                case FlastStates.flash_WRITE_ID_CHECK:
+                    SendFlashMessage(data = CommandFramer.CMND_WRITE_ID_CHECK(), 0, 0);
+                    break;
+                case FlastStates.flash_CHECK_ID_STATUS:
+                    SendFlashMessage(data = CommandFramer.CMND_CHECK_ID_STATUS(), 2, 0);
+                    break;
+                case FlastStates.flash_CHECK_PRODUCT_CODE:
+                    SendFlashMessage(data = CommandFramer.CMND_CHECK_PRODUCT_CODE(), len_two_five_six, 0);
+                    break;
+                case FlastStates.flash_ERASE_BLOCKS:
+                    SendFlashMessage(data = CommandFramer.CMND_ERASE_BLOCKS(), 0, 0);
+                    break;
+                case FlastStates.flash_CHECK_BLOCKS_ERASED:
+                    SendFlashMessage(data = CommandFramer.CMND_CHECK_BLOCKS_ERASED(), 2, 0);
+                    break;
+                case FlastStates.flash_PROGRAM_PAGE:
+                    TxProgramData(first_pageaddrs);
+                    Thread.Sleep(10);
+                    break;
+                case FlastStates.flash_PROGRAM_PAGE_STATUS:
+                    SendFlashMessage(data = CommandFramer.CMND_PROGRAM_PAGE_STATUS(), 2, 0);
+                    break;
+                case FlastStates.flash_PROGRAM_PAGE_READ_VERIFY:
+                    TxProgramDataVerfiy(first_pageaddrs);
+                    break;
+                case FlastStates.flash_PROGRAM_PAGE_CHECKSUM:
+                    byte tCheckSumByte = 0xFD;
+                    data = new byte[] { tCheckSumByte };
+                    SendFlashMessage(data, 2, 0);
+                    break;
+            }
+            if (Utils.IsLogEnabled)
+            {
+                this.fileLogger.RecordLog(LogLevel.Info, "Rx: " + FState.ToString(), file_name);
+            }
+        }
+
+        /// <summary>
+        /// Txes the complete handler.
+        /// </summary>
+        public void TXCompleteHandler()
+        {
+            switch (this.FState)
+            {
+                case FlastStates.flash_INITIALISATION_STAGE:
+                    this.FState = FlastStates.flash_INITIALISATION_STAGE_1_15;
+                    this.DataTransmit();
+                    break;
+                case FlastStates.flash_INITIALISATION_STAGE_1_15:
+                    if (fCounter > 15)
+                    {
+                        FState = FlastStates.flash_INITIALISATION_STAGE_16;
+                        this.DataTransmit();
+                    }
+                    break;
+                case FlastStates.flash_WRITE_ID_CHECK:
+                    this.FState = FlastStates.flash_CHECK_ID_STATUS;
+                    this.DataTransmit();
+                    break;
+                case FlastStates.flash_ERASE_BLOCKS:
+                    this.FState = FlastStates.flash_CHECK_BLOCKS_ERASED;
+                    this.DataTransmit();
+                    break;
+                case FlastStates.flash_PROGRAM_PAGE:
+                    this.FpageSEnt++;
+                    this.FState = FlastStates.flash_PROGRAM_PAGE_STATUS;
+                    this.DataTransmit();
+                    this.Progress = FpageSEnt;
+                    if (Utils.IsLogEnabled)
+                    {
+                        this.fileLogger.RecordLog(LogLevel.Info, "Packet Count: " + Progress.ToString(), file_name);
+                    }
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Subsystemses the workflow_ data reception.
+        /// </summary>
+        /// <param name="dCount">The d count.</param>
+        /// <exception cref="System.Exception"></exception>
+        public void FlasherEventHandler(int dCount)
+        {
+            try
+            {
+                byte tAck, tTmp;
+                string tMsgCheck;
+                char[] frx_structure = null;
+                int qty = 0;
+                byte[] rxbytedata = null;
+                bool bRxOK = false;
+                int tCount;
+
+                if (FState == FlastStates.flash_ENQUIRE_BASECARD_HAS_THIS_SUBSYSTEM && this.pCount == 0)
+                {
+                    this.pCount++;
+                    ProcessBaseCardData(dCount);
+                    return;
+                }
+                else
+                {
+                    fFailed = false;
+                    tMsgCheck = string.Empty;
+                    rxbytedata = null;
+
+                    if (dCount > 0)
+                    {
+                        if (frx_msg != null)
+                        {
+                            qty = frx_msg.Length + dCount;
+                        }
+                        else
+                        {
+                            qty = dCount;
+                        }
+
+                        for (tCount = 0; tCount < dCount; tCount++)
+                        {
+                            if (RecieveMessage != null)
+                            {
+                                rxbytedata = Utils.StringToByteArray(RecieveMessage);
+                                frx_structure = RecieveMessage.ToCharArray();
+                                if ((FlasherGlobalDefinitions.FRxMes.Length < FlasherGlobalDefinitions.FQtyBytesExpected) && (FlasherGlobalDefinitions.FRxMes.Length < len_Two_Five_Five))
+                                {
+                                    FlasherGlobalDefinitions.FRxMes += frx_structure;
+                                    frx_msg += frx_structure;
+                                    if ((FlasherGlobalDefinitions.FRxcount < len_two_five_six) && (rxbytedata.Length > FlasherGlobalDefinitions.FRxcount))
+                                    {
+                                        FlasherGlobalDefinitions.FRxBufferData[FlasherGlobalDefinitions.FRxcount] = rxbytedata[FlasherGlobalDefinitions.FRxcount];
+                                        FlasherGlobalDefinitions.FRxcount += 1;
+                                    }
+                                }
+                            }
+                        }
+                    }
+
+                    if (this.RecieveMessage == "8004" && this.FState == FlastStates.flash_CHECK_ID_STATUS)
+                    {
+                        NoResponse = 2;
+                        this.MessageBoxResponseForFlash(MessageType.CUSTOMER_ID_CHECK_ERROR);
+                        return;
+                    }
+                    
+                     if (qty >= FlasherGlobalDefinitions.FQtyBytesExpected)
+                    {
+                        if (FlasherGlobalDefinitions.FQtyBytesExpected != 0)
+                        {
+                            switch (this.FState)
+                            {
+                                case FlastStates.flash_INITIALISATION_STAGE_VIA_BASECARD:
+                                    frx_msg = string.Empty;
+                                    bRxOK = false;
+                                    if (rxbytedata != null && rxbytedata[0] == 0x06)
+                                    {
+                                        bRxOK = true;
+                                    }
+                                    else if (rxbytedata != null && rxbytedata[0] == 0x16)
+                                    {
+                                        Progress = not_in_commision_error;
+                                    }
+                                    
+                                    if (bRxOK)
+                                    {
+                                        fFailed = true;
+                                        fCounter = 1;
+                                        FState = FlastStates.flash_USER_SET_BOOT_MODE_ON_PANEL_PERIPHERAL;
+                                        DataTransmit();
+                                    }
+                                    break;
+                                case FlastStates.flash_USER_SET_BOOT_MODE_ON_PANEL_PERIPHERAL:
+                                    if (rxbytedata != null && rxbytedata[0] == 0x06)
+                                    {
+                                        fFailed = false;
+                                        fCounter = 1;
+                                        FState = FlastStates.flash_READ_BOOT_VERSION;
+                                        DataTransmit();
+                                    }
+                                    break;
+                                case FlastStates.flash_INITIALISATION_STAGE:
+                                    FState = FlastStates.flash_INITIALISATION_STAGE_1_15;
+                                    DataTransmit();
+                                    fFailed = false;
+                                    break;
+                                case FlastStates.flash_INITIALISATION_STAGE_16:
+                                    tAck = Convert.ToByte(rxbytedata[0]);
+                                    if (tAck == 0xB0)
+                                    {
+                                        FState = FlastStates.flash_SET_BAUD_RATE;
+                                        FState = FlastStates.flash_READ_BOOT_VERSION;
+                                        DataTransmit();
+                                        fFailed = false;
+                                    }
+                                    break;
+                                case FlastStates.flash_SET_BAUD_RATE:
+                                    tAck = 0x02;
+                                    if (Convert.ToByte(rxbytedata[0]) == tAck)
+                                    {
+                                        fFailed = false;
+                                        FState = FlastStates.flash_READ_BOOT_VERSION;
+                                        DataTransmit();
+                                    }
+                                    break;
+                                case FlastStates.flash_READ_BOOT_VERSION:
+                                    FState = FlastStates.flash_WRITE_ID_CHECK;
+                                    fFailed = false;
+                                    DataTransmit();
+                                    break;
+                                case FlastStates.flash_CHECK_ID_STATUS:
+                                    if (rxbytedata != null && rxbytedata.Length == 2)
+                                    {                                        
+                                        tAck = Convert.ToByte(rxbytedata[0]);
+                                        tTmp = Convert.ToByte(rxbytedata[1]);
+                                        if (tTmp == 0x0C)
+                                        {
+                                            FState = FlastStates.flash_CHECK_PRODUCT_CODE;
+                                            fFailed = false;
+                                            DataTransmit();
+                                        }
+                                        if (tTmp == 0x6C)
+                                        {
+                                            FState = FlastStates.flash_CHECK_PRODUCT_CODE;
+                                            fFailed = false;
+                                            DataTransmit();
+                                        }
+                                    }
+                                    break;
+                                case FlastStates.flash_CHECK_PRODUCT_CODE:
+                                    for (int i = 0; i < len_Two_Five_Five; i++)
+                                    {
+                                        this.chip_guardata[i] = FlasherGlobalDefinitions.FRxBufferData[i];
+                                    }
+                                    if (CheckFileCompatibility())
+                                    {
+                                        fFailed = false;
+                                        FState = FlastStates.flash_ERASE_BLOCKS;
+                                        DataTransmit();
+                                    }
+                                    else
+                                    {
+                                        NoResponse = 2;
+                                        this.MessageBoxResponseForFlash(MessageType.WRONG_CARD_FITTED);
+                                    } 
+                                    break;
+                                case FlastStates.flash_CHECK_BLOCKS_ERASED:
+                                    if (rxbytedata != null && rxbytedata.Length == 2)
+                                    {
+                                        fFailed = false;                                        
+                                        if (file_validation.FoundFirstPageinHexFile(ref first_pageaddrs))
+                                        {
+                                            FState = FlastStates.flash_PROGRAM_PAGE;
+                                            DataTransmit();
+                                            
+                                        }
+                                    }
+                                    break;
+                                case FlastStates.flash_PROGRAM_PAGE_STATUS:
+                                    if (rxbytedata != null && rxbytedata.Length == 2)
+                                    {
+                                        if (FlasherGlobalDefinitions.CrcHardware)
+                                        {
+                                            FState = FlastStates.flash_PROGRAM_PAGE_CHECKSUM;
+                                        }
+                                        else
+                                        {
+                                            FState = FlastStates.flash_PROGRAM_PAGE_READ_VERIFY;
+                                        }
+                                        this.DataTransmit();
+                                        fFailed = false;
+                                    }
+                                    else
+                                    {
+                                        ProgramFailRetry();
+                                    }
+                                    break;
+                                case FlastStates.flash_PROGRAM_PAGE_READ_VERIFY:
+                                    if (rxbytedata != null && rxbytedata.Length == len_two_five_six && VerifySentData())
+                                    {
+                                        if (Utils.FoundNextPageinHexFile(first_pageaddrs, ref first_pageaddrs))
+                                        {
+                                            FState = FlastStates.flash_PROGRAM_PAGE;
+                                            DataTransmit();
+                                            fFailed = false;
+                                            if (Utils.IsLogEnabled)
+                                            {
+                                                this.fileLogger.RecordLog(LogLevel.Info, "Packet." + Progress.ToString(), file_name);
+                                            }
+                                        }
+                                        else if (Utils.IsLogEnabled)
+                                        {
+                                            this.fileLogger.RecordLog(LogLevel.Info, "Flashing Success", file_name);
+                                        }
+                                    }
+                                    break;
+                                case FlastStates.flash_PROGRAM_PAGE_CHECKSUM:
+                                    if (rxbytedata != null && rxbytedata.Length == len_Two)
+                                    {
+                                        int tRemoteCRC = Convert.ToByte(rxbytedata[0]) + (Convert.ToByte(rxbytedata[1]) * len_two_five_six);
+                                        if (tRemoteCRC == crc_checksum)
+                                        {
+                                            if (Utils.FoundNextPageinHexFile(first_pageaddrs, ref first_pageaddrs))
+                                            {
+                                                FState = FlastStates.flash_PROGRAM_PAGE;
+                                                DataTransmit();
+                                                fFailed = false;
+                                            }
+                                            else if (Utils.IsLogEnabled)
+                                            {
+                                                this.fileLogger.RecordLog(LogLevel.Info, "Flashing Success", file_name);
+                                            }
+                                        }
+                                    }
+                                    else
+                                    {
+                                        ProgramFailRetry();
+                                    }
+                                    break;
+                            }
+
+                            FlasherGlobalDefinitions.FRxcount = 0;
+                            rec_loop_count = 0;
+                        }
+                        else
+                        {
+                            NoResponse = 2;
+                            return;
+                        }
+                    }
+                    else
+                    {
+                        return;
+                    }
+                }
+            }
+            catch (Exception exe)
+            {
+                throw exe;
+            }
+            if (Utils.IsLogEnabled)
+            {
+                this.fileLogger.RecordLog(LogLevel.Info, "Tx: " + FState.ToString(), file_name);
+            }
+        }
+
+        /// <summary>
+        /// Programs the fail retry.
+        /// </summary>
+        private void ProgramFailRetry()
+        {
+            for (int retry = 0; retry <= 10; retry++)
+            {
+                this.DataTransmit();
+            }
+        }
+
+        /// <summary>
+        /// Verifies the sent data.
+        /// </summary>
+        private bool VerifySentData()
+        {
+            bool bVerifyStatus = true;
+            for (int counti = 0; counti <= len_Two_Five_Five; counti++)
+            {
+                if (ftx_pagesent[counti] != FlasherGlobalDefinitions.FlashArray[first_pageaddrs + counti])
+                {
+                    bVerifyStatus = false;
+                }
+            }
+            return bVerifyStatus;
+        }
+
+        /// <summary>
+        /// Txes the data program.
+        /// </summary>
+        /// <param name="fAddrs">The f addrs.</param>
+        private void TxProgramData(int fAddrs)
+        {
+            int qrt = fAddrs / len_two_five_six;
+            int qwt = qrt % len_two_five_six;
+            int qrt3 = qrt / len_two_five_six;
+            string tSendAddresses = ((byte)0x41).ToString("X") + qwt.ToString("X2") + qrt3.ToString("X2");
+            crc_checksum = 0;
+            int i;
+            string str;
+            string sQttxpergro;
+            byte[] bSendAddress = Utils.StringToByteArray(tSendAddresses);
+            TransmitBytes(bSendAddress);
+            sQttxpergro = string.Empty;
+            for (i = 0; i <= len_Two_Five_Five; i++)
+            {
+                ftx_pagesent[i] = FlasherGlobalDefinitions.FlashArray[fAddrs + i];
+                str = FlasherGlobalDefinitions.FlashArray[fAddrs + i].ToString("X2");
+                byte[] j = Utils.StringToByteArray(str);
+                CrcMethod.CrcInputByte(ref crc_checksum, j[0]);
+                sQttxpergro = sQttxpergro + str;
+            }
+            byte[] tPacketSentData = Utils.StringToByteArray(sQttxpergro);
+            TransmitBytes(tPacketSentData);
+        }
+
+        /// <summary>
+        /// Txes the data program verfiy.
+        /// </summary>
+        /// <param name="fAddrs">The f addrs.</param>
+        private void TxProgramDataVerfiy(int fAddrs)
+        {
+            int qrt = fAddrs / len_two_five_six;
+            int qwt = qrt % len_two_five_six;
+            int qrt3 = qrt / len_two_five_six;
+            string tSendAddresses = ((byte)0xFF).ToString("X") + qwt.ToString("X") + qrt3.ToString("X2");
+            byte[] bSendAddress = Utils.StringToByteArray(tSendAddresses);
+            SendFlashMessage(bSendAddress, len_two_five_six, 100);
+        }
+
+        /// <summary>
+        /// Sends the flash message.
+        /// </summary>
+        /// <param name="bytes">The bytes.</param>
+        /// <param name="qtyreplyBytes">The QTYREPLY bytes.</param>
+        /// <param name="msDelay">The ms delay.</param>
+        private void SendFlashMessage(byte[] bytes, int qtyreplyBytes, int msDelay)
+        {
+            FlasherGlobalDefinitions.FQtyBytesExpected = qtyreplyBytes;
+            FlasherGlobalDefinitions.FReplyExpected = qtyreplyBytes > 0;
+            if ((msDelay > 0) && (FState == FlastStates.flash_USER_SET_BOOT_MODE_ON_PANEL_PERIPHERAL))
+            {
+                Thread.Sleep(msDelay);
+            }
+            TransmitBytes(bytes);
+        }
+        
+        /// <summary>
+        /// Transmits the bytes.
+        /// </summary>
+        /// <param name="bytes">The bytes.</param>
+        private void TransmitBytes(byte[] bytes)
+        {
+            devType.Transmit(bytes);
+        }
+
+        /// <summary>
+        /// Forms the packet.
+        /// </summary>
+        /// <param name="packet_id">The packet_id.</param>
+        /// <param name="memory_access">The memory_access.</param>
+        /// <param name="destination">The destination.</param>
+        /// <param name="data">The data.</param>
+        public static byte[] FormPacket(byte packet_id, byte memory_access, int destination, string data)
+        {
+            int ii, iii;            
+            byte crc_low = 0;
+            byte crc_high = 0;
+            ii = destination % 256;
+            iii = (destination >> 8) & 0xff;
+
+            if (memory_access != 0)
+            {
+                data = packet_id.ToString("X") + memory_access.ToString("X2") + ii.ToString("X2") + iii.ToString("X2") + data;               
+            }
+            else
+            {
+                data = packet_id.ToString("X") + ii.ToString("X2") + iii.ToString("X2") + data;
+            }
+
+            CrcMethod.CRCCalculateHexString(data, data.Length, ref crc_low, ref crc_high);
+            data = data + crc_low.ToString("X") + crc_high.ToString("X");
+
+            data = ((byte)0xFE).ToString("X") + data + ((byte)0xFD).ToString("X");
+            byte[] output_byte = Utils.StringToByteArray(data);
+            return output_byte;
+        }
+
+        /// <summary>
+        /// Makes the packet.
+        /// </summary>
+        /// <param name="PakedId">The paked_id.</param>
+        /// <param name="dest">The dest.</param>
+        /// <param name="data">The data.</param>       
+        private byte[] MakePacket(byte PakedId, int dest, string data)
+        {
+            return FormPacket(PakedId, 0, dest, data);
+            
+        }
+
+        /// <summary>
+        /// Makes the andand send packet.
+        /// </summary>
+        /// <param name="data">The data.</param>
+        public void MakeandSendPacket(string data)
+        {
+           byte[] outputByte = this.MakePacket(50, 1, data);
+           FlasherGlobalDefinitions.FQtyBytesExpected = 31;
+           this.TransmitBytes(outputByte);
+        }
+        
+        /// <summary>
+        /// Processes the base card data.
+        /// </summary>
+        /// <param name="count">The count.</param>
+        private void ProcessBaseCardData(int count)
+        {
+            frx_input = RecieveMessage;
+            if (!string.IsNullOrEmpty(frx_input))
+            {
+                frx_buff += frx_input;
+                FStxPos = 1;
+                FEtxPos = 31;
+            }
+            if ((FStxPos > 0) && (FEtxPos > FStxPos))
+            {
+                this.frx_states = this.ProcessRxMessage(ref this.frx_buff, FStxPos, FEtxPos);
+                frx_buff = "";
+                this.RXDoneEvent(this.frx_states);
+            }
+            if (frx_buff.Length > len_Hundred)
+            {
+                frx_buff = "";
+            }            
+            frx_input = "";
+        }
+
+        /// <summary>
+        /// Processes the rx message.
+        /// </summary>
+        /// <param name="rx_buff">The rx_buff.</param>
+        /// <param name="stx_posn">The stx_posn.</param>
+        /// <param name="etx_posn">The etx_posn.</param>       
+        public TRxStates ProcessRxMessage(ref string rx_buff, int stx_posn, int etx_posn)
+        {
+            TRxStates tResult = TRxStates.packet_CORRUPT;
+            try
+            {
+                byte temp;
+                string str = "";
+                if ((stx_posn == 0) || (etx_posn < stx_posn))
+                {
+                    return tResult;
+                }
+                int i;
+                bool flag = false;
+                rx_buff = Utils.HexStringToString(rx_buff);
+                for (i = stx_posn; i < (etx_posn - len_One); i++)
+                {
+                    temp = (byte)rx_buff[i];
+                    if (temp == 250)
+                    {
+                        if (flag)
+                        {
+                            return tResult;
+                        }
+                        flag = true;
+                    }
+                    else
+                    {
+                        if (flag)
+                        {
+                            str += ((char)(temp + 250)).ToString();
+                        }
+                        else
+                        {
+                            str += ((char)temp).ToString();
+                        }
+                        flag = false;
+                    }
+                }
+                if (str.Length < 5)
+                {
+                    return tResult;
+                }
+                byte[] rawdata = Encoding.ASCII.GetBytes(str);
+                FlasherGlobalDefinitions.TCommsPacketRecadrs = rawdata[3];
+                FlasherGlobalDefinitions.TCommsPacketRecadrsPacID = rawdata[0];
+                byte ah = (byte)str[str.Length - 1];
+                byte al = (byte)str[str.Length - 2];
+                byte crch = 0;
+                byte crcl = 0;
+                CrcMethod.CRCCalculate(str, str.Length - 2, ref crcl, ref crch);
+                str.Remove(1, 3);
+                FlasherGlobalDefinitions.TCommsPacketRecData = str;
+                if ((al == crcl) && (ah == crch))
+                {
+                    tResult = TRxStates.packet_INTACT;
+                }
+            }
+            catch (Exception e)
+            {
+            }           
+            return tResult;
+        }
+
+        /// <summary>
+        /// RXes the done event.
+        /// </summary>
+        /// <param name="rxStates">The rx states.</param>
+        private void RXDoneEvent(TRxStates rxStates)
+        {
+            int lRecAdrsPacID = 0;
+            int lRecAdrs = 0;
+            this.serial_io_result = rxStates; 
+            fFailed = true;
+            if (rxStates == TRxStates.packet_INTACT)
+            {
+                lRecAdrsPacID = FlasherGlobalDefinitions.TCommsPacketRecadrsPacID;
+                lRecAdrs = FlasherGlobalDefinitions.TCommsPacketRecadrs;
+            }
+
+            if ((lRecAdrsPacID == 0x7D0) && (FState == FlastStates.flash_ENQUIRE_BASECARD_HAS_THIS_SUBSYSTEM))
+            {
+                FState = FlastStates.flash_INITIALISATION_STAGE_VIA_BASECARD;
+                fFailed = false;
+                DataTransmit();
+            }
+            if ((lRecAdrsPacID == 0x33) && (lRecAdrs == 0x14))
+            {
+                byte tTmp = (byte)FlasherGlobalDefinitions.TCommsPacketRecData[2];
+                TProgramControl.Base_card_subsystem.Found = true;
+                TProgramControl.Base_card_subsystem.First_index = (byte)FlasherGlobalDefinitions.TCommsPacketRecData[3];
+                TProgramControl.Base_card_subsystem.Qty = (byte)FlasherGlobalDefinitions.TCommsPacketRecData[4];
+                TProgramControl.Base_card_subsystem.Basecard_pcb_no = (byte)FlasherGlobalDefinitions.TCommsPacketRecData[5] + ((byte)FlasherGlobalDefinitions.TCommsPacketRecData[6] * 256);
+                TProgramControl.Base_card_subsystem.Other_details = (byte)FlasherGlobalDefinitions.TCommsPacketRecData[7];
+            }
+            TProgramControl.Base_card_subsystem.Found = TProgramControl.Base_card_subsystem.Qty > 0;
+            if (TProgramControl.Base_card_subsystem.Found)
+            {
+                char c;
+                int i;
+                bool brk = false;
+
+                TProgramControl.Base_card_subsystem.Name = "";
+                for (i = 1; i <= len_Twenty; i++)
+                {
+                    c = FlasherGlobalDefinitions.TCommsPacketRecData[7 + i];
+                    if (c == 0)
+                    {
+                        brk = true;
+                    }
+                    if (!brk)
+                    {
+                        TProgramControl.Base_card_subsystem.Name += c.ToString();
+                    }
+                }                
+                fFailed = false;
+                TProgramControl.Base_card_subsystem.Slave_enable_header = (TProgramControl.Base_card_subsystem.Other_details & 0x01) != 0;
+                TProgramControl.Base_card_subsystem.Auto_boot_support = (TProgramControl.Base_card_subsystem.Other_details & 0x01) != 0;
+                if (TProgramControl.Base_card_subsystem.Slave_enable_header)
+                {
+                    fFailed = true;
+                }
+                else
+                { 
+                    fFailed = false;
+                }
+
+                if ((fFailed == false) && (FState != FlastStates.flash_INITIALISATION_STAGE_VIA_BASECARD))
+                {
+                    if (TProgramControl.Base_card_subsystem.Name.Contains("PSU"))
+                    {
+                        TProgramControl.Base_card_subsystem.Selected_index = 7;
+                    }
+                    else
+                    {
+                        TProgramControl.Base_card_subsystem.Selected_index = loop_driver_index;
+                    }
+                    FState = FlastStates.flash_INITIALISATION_STAGE_VIA_BASECARD;
+                    DataTransmit();
+                }
+                else
+                {
+                    TProgramControl.Base_card_subsystem.Selected_index = loop_driver_index;
+                    FState = FlastStates.flash_INITIALISATION_STAGE_VIA_BASECARD;
+                    DataTransmit();
+                }
+            }
+        }
+
+        #region Properties
+        public FlastStates FState
+        {
+            get;
+            set;
+        }
+        public string RecieveMessage
+        {
+            get
+            {
+                return recievedMessage;
+            }
+            set
+            {
+                this.recievedMessage = value;
+            }
+        }
+
+        public int Progress
+        {
+            get
+            {
+                return progress;
+            }
+            set
+            {
+                progress = value;
+                OnProgressChanged();
+            }
+        }
+
+        public int NoResponse
+        {
+            get
+            {
+                return no_response;
+            }
+            set
+            {
+                no_response = value;
+                NoDeviceResponse();
+            }
+        }
+
+        private bool DeviceConnectionstatus
+        {
+            get
+            {
+                return device_connectionstatus;
+            }
+            set
+            {
+                device_connectionstatus = value;
+                DevConnectionStatus();
+            }
+        }
+        #endregion
+
+        /// <summary>
+        /// Called when [progress changed].
+        /// </summary>
+        protected virtual void OnProgressChanged()
+        {
+            ProgressChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Called when [no device response].
+        /// </summary>
+        protected virtual void NoDeviceResponse()
+        {
+            DeviceResponse?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Called when [connection status changed].
+        /// </summary>
+        protected virtual void DevConnectionStatus()
+        {
+            ConnectionStatus?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Checks the file compatibility.
+        /// </summary>
+        private bool CheckFileCompatibility()
+        {
+            bool bCompatible = false;
+            byte bChipCode = 0x00;
+            int fpgaPcbNo = 0;
+
+            if ((chip_guardata[0] == 0x12) && (chip_guardata[15] == 0xcd))
+            {
+                bChipCode = chip_guardata[6];
+            }
+
+            if (bChipCode == 0)
+            {
+                bCompatible = true;
+                return bCompatible;
+            }
+
+            byte fpgaDcs = chip_guardata[9];
+            fpgaPcbNo = chip_guardata[11] + (chip_guardata[12] * 256);
+    
+            if (bChipCode == 6)
+            {
+                fpgaPcbNo = 1052;
+            }
+
+            if ((FlasherGlobalDefinitions.PcbNo == 1052) || (FlasherGlobalDefinitions.PcbNo >= 1097 && FlasherGlobalDefinitions.PcbNo <= 1098) || (FlasherGlobalDefinitions.PcbNo == 1189))
+            {
+                if (fpgaPcbNo == FlasherGlobalDefinitions.PcbNo)
+                {
+                    bCompatible = true;
+                }
+            }
+            else
+            {
+                bCompatible = false;
+            }
+
+            return bCompatible;
+        }
+
+        /// <summary>
+        /// Called when [message box response for flash].
+        /// </summary>
+        /// <param name="message_type"></param>
+        public virtual void MessageBoxResponseForFlash(Enum message_type)
+        {            
+            MessageBoxResponse?.Invoke(this, message_type);
+        }
+    }
+}

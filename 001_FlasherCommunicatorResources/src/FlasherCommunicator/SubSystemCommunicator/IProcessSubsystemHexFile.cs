@@ -1,0 +1,7 @@
+namespace FlasherCommunicator.Interface
+{
+    public interface IProcessSubsystemHexFile
+    {
+        string HexFileResult(string hexFile);
+    }
+}

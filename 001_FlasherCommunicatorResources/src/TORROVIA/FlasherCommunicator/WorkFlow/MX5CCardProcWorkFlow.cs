@@ -1,0 +1,24 @@
+using System.Linq;
+using Protocol;
+using FlasherCommunicator.Communication;
+using FlasherCommunicator.FlasherDefinitions;
+
+
+namespace FlasherCommunicator.WorkFlow
+{
+    internal class MX5CCardProcWorkFlow : AbstractProcWorkFlow
+    {
+        #region Overridden Methods
+        public override void FlashConnectedPanel()
+        {
+            base.BuildFlashCMD((byte)0x05, (byte)0x01, 0x00);
+            base.SendFlashCMD();
+        }
+        public override void FetchingPanelInformationforProductCode(byte[] buffer)
+        {
+            if (!buffer.Skip(3).Take(128).All(value => value == 0xFF))
+                PanelAppInfo.product_code = buffer[9];
+        }
+        #endregion //Overridden Methods
+    }
+}
