@@ -1,10 +1,6 @@
 using System.Runtime.CompilerServices;
-using FlasherCommunicator.Communication;
 using FlasherCommunicator.FlasherDefinitions;
 using FlasherCommunicator.HexFileCheck;
-using FlasherCommunicator.ICP3;
-using FlasherCommunicator.Protocol;
-using Protocol;
 
 namespace FlasherCommunicator.WorkFlow
 {

@@ -1,6 +1,4 @@
 using System.Linq;
-using Protocol;
-using FlasherCommunicator.Communication;
 using FlasherCommunicator.FlasherDefinitions;
 
 

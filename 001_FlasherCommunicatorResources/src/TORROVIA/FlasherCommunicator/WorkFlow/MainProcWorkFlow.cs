@@ -1,10 +1,6 @@
 using System.Windows;
-using FlasherCommunicator.Communication;
-using FlasherCommunicator.ComPortProperties;
 using FlasherCommunicator.FlasherDefinitions;
 using FlasherCommunicator.HexFileCheck;
-using FlasherCommunicator.ICP3;
-using FlasherCommunicator.Protocol;
 using FlasherCommunicator.Resources;
 
 

@@ -2,7 +2,6 @@ using FlasherCommunicator.ChecksumCRC;
 using FlasherCommunicator.Command;
 using FlasherCommunicator.CommandStrcture;
 using FlasherCommunicator.FlasherDefinitions;
-using FlasherCommunicator.FlasherMessage;
 using FlasherCommunicator.HexFileValidation;
 using FlasherCommunicator.Interface;
 using FlasherCommunicator.Utilities;
@@ -690,7 +689,7 @@ namespace FlasherCommunicator.WorkFlow
             }
 
             CrcMethod.CRCCalculateHexString(data, data.Length, ref crc_low, ref crc_high);
-            data = data + crc_low.ToString("X") + crc_high.ToString("X");
+            data = data + crc_low.ToString("X2") + crc_high.ToString("X2");
 
             data = ((byte)0xFE).ToString("X") + data + ((byte)0xFD).ToString("X");
             byte[] output_byte = Utils.StringToByteArray(data);

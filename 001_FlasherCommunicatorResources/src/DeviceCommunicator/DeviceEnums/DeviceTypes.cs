@@ -1,0 +1,7 @@
+namespace DeviceCommunicator.DeviceEnums
+{
+    public enum DeviceTypes
+    {
+        Serial
+    }
+}

@@ -1,0 +1,7 @@
+namespace FlasherCommunicator.CommandStrcture
+{
+    public enum FlashAction
+    {
+        Flash_Action_Chip_Program
+    }
+}

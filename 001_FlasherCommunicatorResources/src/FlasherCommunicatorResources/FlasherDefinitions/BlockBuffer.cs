@@ -1,0 +1,14 @@
+namespace FlasherCommunicator.FlasherDefinitions
+{
+    /// <summary>
+    /// Block of the image being programmed or read back
+    /// </summary>
+    public class BlockBuffer
+    {
+        public uint Adress;
+        public uint Bytes;
+        public uint Index;
+        public bool LastSec;
+        public byte[] buffer;
+    }
+}

@@ -1,0 +1,7 @@
+namespace FlasherLogger.FlasherEnums
+{
+    public enum LogLevel
+    {
+        Info
+    }
+}

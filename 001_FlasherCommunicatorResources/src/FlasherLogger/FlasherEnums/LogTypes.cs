@@ -1,0 +1,7 @@
+namespace FlasherLogger.FlasherEnums
+{
+    public enum LogTypes
+    {
+        File
+    }
+}

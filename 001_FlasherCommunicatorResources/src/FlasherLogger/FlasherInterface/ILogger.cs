@@ -1,0 +1,9 @@
+using FlasherLogger.FlasherEnums;
+
+namespace FlasherLogger.FlasherInterface
+{
+    public interface ILogger
+    {
+        void RecordLog(LogLevel logLevel, string message, string fileName);
+    }
+}
