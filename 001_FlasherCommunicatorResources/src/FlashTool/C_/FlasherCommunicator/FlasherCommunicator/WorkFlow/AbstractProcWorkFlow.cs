@@ -217,7 +217,7 @@ namespace FlasherCommunicator.WorkFlow
                                 this.rxBlockBuf.Adress = this.txBlockBuf.Adress;
                                 this.rxBlockBuf.Bytes = this.txBlockBuf.Bytes;
                                 this.rxBlockBuf.LastSec = this.txBlockBuf.LastSec;
-                                this.rxBlockBuf.buffer = this.txBlockBuf.buffer;
+                                this.rxBlockBuf.buffer = new byte[this.txBlockBuf.Bytes];
 
                                 this.rxBlockBuf.Index = (uint)0;
                                 this.BuildFlashCMDProg((uint)FlashCommand.READ_CMD_0x02, this.rxBlockBuf.Adress, this.rxBlockBuf.Bytes);
@@ -294,6 +294,7 @@ namespace FlasherCommunicator.WorkFlow
                                 }
                                 else
                                 {
+                                    this.CopyRecBuffer(this.rxBlockBuf.buffer, CopyBlockArray(this.rxFrame.Buffer, 3, 128), 128, this.rxBlockBuf.Index);
                                     this.rxBlockBuf.Index += 128;
                                     if (this.rxBlockBuf.Index >= this.rxBlockBuf.Bytes)
                                     {
