@@ -1,0 +1,113 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using DeviceCommunicator.DeviceInterface;
+using FlasherCommunicator.ChecksumCRC;
+using FlasherCommunicator.FlasherDefinitions;
+using FlasherCommunicator.Interface;
+
+namespace Flasher.Tests
+{
+    /// <summary>
+    /// Test double of the channel: a base card with an R8C loop card in its standard serial boot mode.
+    /// Run() hands each transmit's completion and the reply to the work flow as FlasherFlow does.
+    /// </summary>
+    internal class LoopCardPanel : IDeviceCommunicator
+    {
+        public byte[] Flash = Enumerable.Repeat((byte)0xFF, 0x10000).ToArray();
+        public byte[] IdCode = LoopCardImage.IdCode;
+        public byte BaseCardReply = 0x06;
+
+        private static readonly FlastStates[] TxCompleteStates =
+        {
+            FlastStates.MadeAndSentPacket, FlastStates.MadeAndSentPacketline, FlastStates.Send_Repeat_Packet,
+            FlastStates.SubSys_Read_Packet, FlastStates.SubSys_Read_RepeatPacket
+        };
+
+        private readonly Queue<byte[]> transmits = new Queue<byte[]>();
+        private bool id_checked;
+        private int program_page = -1;
+
+        public event EventHandler<TOnTxCompleteArgs> OnTxComplete;
+        public event EventHandler<TOnRxReceivedArgs> OnRxReceived;
+        public event EventHandler<TOnChannelFailureArgs> OnChannelFailure;
+
+        public bool IsOpen { get { return true; } }
+
+        public bool IsFlashing { get; set; }
+
+        public void OpenConnection() { }
+
+        public void CloseConnection() { }
+
+        public void Transmit(byte[] data)
+        {
+            transmits.Enqueue(data);
+        }
+
+        public void Run(ISubsystemWorkFlow flow)
+        {
+            while (transmits.Count > 0)
+            {
+                byte[] reply = Answer(transmits.Dequeue());
+                if (TxCompleteStates.Contains(flow.FState))
+                {
+                    flow.TXCompleteHandler();
+                }
+                if (reply != null)
+                {
+                    flow.RecieveMessage = BitConverter.ToString(reply).Replace("-", "");
+                    flow.FlasherEventHandler(reply.Length);
+                }
+            }
+        }
+
+        private byte[] Answer(byte[] data)
+        {
+            if (program_page >= 0)
+            {
+                data.CopyTo(Flash, program_page);
+                program_page = -1;
+                return null;
+            }
+            switch (data[0])
+            {
+                case 0xFE:
+                    return BaseCard(data[4]);
+                case 0xFB:
+                    return Encoding.ASCII.GetBytes("VER.1.00");
+                case 0xF5:
+                    id_checked = data.Skip(5).SequenceEqual(IdCode);
+                    return null;
+                case 0x70:
+                    return new byte[] { 0x80, (byte)(id_checked ? 0x0C : 0x04) };
+                case 0xFF:
+                    return Flash.Skip((data[1] << 8) + (data[2] << 16)).Take(256).ToArray();
+                case 0xA7:
+                    Flash = Enumerable.Repeat((byte)0xFF, 0x10000).ToArray();
+                    return null;
+                case 0x41:
+                    program_page = (data[1] << 8) + (data[2] << 16);
+                    return null;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The enquiry (0x14) is answered by a 31-byte packet: this subsystem at the base card,
+        /// its quantity, PCB number, details and name; the other requests by one byte
+        /// </summary>
+        private byte[] BaseCard(byte request)
+        {
+            if (request != 0x14)
+            {
+                return new[] { request == 0x13 ? BaseCardReply : (byte)0x06 };
+            }
+            string content = "\x33\x00\x00\x14\x01\x92\x04\x00LOOP".PadRight(27, '\0');
+            byte low = 0, high = 0;
+            CrcMethod.CRCCalculate(content, content.Length, ref low, ref high);
+            return new byte[] { 0xFE }.Concat(content.Select(c => (byte)c)).Concat(new[] { low, high, (byte)0xFD }).ToArray();
+        }
+    }
+}
