@@ -1,7 +1,6 @@
 using Flasher_UserInterface.Helper;
 using Flasher_UserInterface.Models;
 using Flasher_UserInterface.Views;
-using FlasherCommunicator.FlasherCommunication;
 using System.Windows;
 
 namespace Flasher_UserInterface.ViewModels

@@ -1,6 +1,5 @@
 using Flasher_UserInterface.Helper;
 using Flasher_UserInterface.Views;
-using FlasherCommunicator.FlasherCommunication;
 using FlasherCommunicator.FlasherDefinitions;
 using Prism.Events;
 using System;

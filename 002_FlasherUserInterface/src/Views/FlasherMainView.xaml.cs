@@ -1,5 +1,4 @@
 using Flasher_UserInterface.Views;
-using FlasherCommunicator.FlasherCommunication;
 using FlasherCommunicator.FlasherDefinitions;
 using System;
 using System.Linq;
@@ -23,6 +22,7 @@ namespace Flasher_UserInterface.Views
             this.MouseDown += Window_MouseDown;
             this.WindowStartupLocation = WindowStartupLocation.CenterScreen;
             flasherViewModel = new Flasher_UserInterface.ViewModels.FlasherViewModel();
+            this.DataContext = flasherViewModel;
         }
         private void Window_MouseDown(object sender, MouseButtonEventArgs e)
         {

@@ -209,7 +209,7 @@ namespace Flasher_UserInterface.WorkFlowEngine
                             }
                         }
 
-                        if (proc_workflow.TrxState == TrxState.FwFlsBlk)
+                        if (proc_workflow.TrxState == TrxState.FwFlsBlk || proc_workflow.TrxState == TrxState.E_RX_CMD_FLSH_PRGM)
                         {
                             Application.Current.Dispatcher.Invoke(() =>
                             {
