@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Threading;
+using System.Threading.Tasks;
 using Flasher_UserInterface.Helper;
 using Flasher_UserInterface.WorkFlowEngine;
 
@@ -31,7 +32,12 @@ namespace Flasher_UserInterface.ConsoleApp
 
 
 
-        public async void CmdFlasher(string[] args)
+        static void Main(string[] args)
+        {
+            new Program().CmdFlasher(args).Wait();
+        }
+
+        public async Task CmdFlasher(string[] args)
         {
             Console.Title = "Flash Programmer";
 
