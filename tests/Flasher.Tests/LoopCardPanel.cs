@@ -29,9 +29,10 @@ namespace Flasher.Tests
         private bool id_checked;
         private int program_page = -1;
 
-        public event EventHandler<TOnTxCompleteArgs> OnTxComplete;
-        public event EventHandler<TOnRxReceivedArgs> OnRxReceived;
-        public event EventHandler<TOnChannelFailureArgs> OnChannelFailure;
+        // Run() stands for the events that FlasherFlow hooks
+        public event EventHandler<TOnTxCompleteArgs> OnTxComplete { add { } remove { } }
+        public event EventHandler<TOnRxReceivedArgs> OnRxReceived { add { } remove { } }
+        public event EventHandler<TOnChannelFailureArgs> OnChannelFailure { add { } remove { } }
 
         public bool IsOpen { get { return true; } }
 

@@ -2,19 +2,23 @@ using System;
 using System.Collections.Generic;
 using System.IO.Ports;
 using System.Threading;
+using System.Threading.Tasks;
 using DeviceCommunicator.DeviceInterface;
 
 namespace DeviceCommunicator.DeviceFactory
 {
     /// <summary>
     /// Serial channel to the panel: 9600 baud, 8 data bits, no parity, one stop bit.
-    /// Buffers are written in the order they are handed in, each followed by OnTxComplete;
+    /// Buffers are written in the order they are handed in, each followed by OnTxComplete on the writing thread;
     /// the bytes received until the line goes quiet are raised as one OnRxReceived.
     /// </summary>
     public class SerialCommunicator : IDeviceCommunicator
     {
         // a quiet line for this long ends a received message (a byte takes about 1 ms)
         private const int quiet_line_ms = 20;
+
+        // start bit, 8 data bits, stop bit
+        private const int bits_per_byte = 10;
 
         private readonly SerialPort serial_port;
         private readonly Queue<byte[]> transmit_queue = new Queue<byte[]>();
@@ -51,8 +55,7 @@ namespace DeviceCommunicator.DeviceFactory
         }
 
         /// <summary>
-        /// Queues the buffer; the first caller writes the queue out, so that a transmit made
-        /// from OnTxComplete goes out after the buffers handed in before it
+        /// Queues the buffer; a transmit made from OnTxComplete goes out after the buffers handed in before it
         /// </summary>
         /// <param name="data"></param>
         public void Transmit(byte[] data)
@@ -66,6 +69,14 @@ namespace DeviceCommunicator.DeviceFactory
                 }
                 is_transmitting = true;
             }
+            Task.Run(() => WriteQueue());
+        }
+
+        /// <summary>
+        /// Writes the queued buffers in turn, each followed by OnTxComplete once its bytes have had the time to leave the port
+        /// </summary>
+        private void WriteQueue()
+        {
             while (true)
             {
                 byte[] buffer;
@@ -92,6 +103,7 @@ namespace DeviceCommunicator.DeviceFactory
                     OnChannelFailure?.Invoke(this, new TOnChannelFailureArgs());
                     return;
                 }
+                Thread.Sleep(buffer.Length * bits_per_byte * 1000 / serial_port.BaudRate + 1);
                 OnTxComplete?.Invoke(this, new TOnTxCompleteArgs { Data = buffer });
             }
         }
