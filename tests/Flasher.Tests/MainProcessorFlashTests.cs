@@ -1,4 +1,5 @@
 using System.Linq;
+using FlasherCommunicator.FlasherDefinitions;
 using FlasherCommunicator.HexFileInfo;
 using FlasherCommunicator.Interface;
 using FlasherCommunicator.WorkFlow;
@@ -60,6 +61,21 @@ namespace Flasher.Tests
             goMain.ProgramBlock();
             // 0xFFF00300 is programmed into the other bank, 1 MB below
             AssertFrame(goMain.TransmitBuffer, 0, 0x01, 0xFF, 0xE0, 0x03, 0x00, 0x00, 0x00, 0x01, 0x00);
+        }
+
+        [Fact]
+        public void WhenNoBlockWithDataIsLeftTheBankSwapIsNext()
+        {
+            var goMain = new ExtractMainProHexFileInfo();
+            goMain.VerifyHexFile(HexFile.Write(HexFile.ExtendedLinear(0xFFF0), HexFile.Record(0, 0, 1), HexFile.End));
+            var flow = (AbstractProcWorkFlow)goMain.ProcWorkFlow;
+            flow.AddressConstants = goMain.BoardAddress;
+            flow.FlashConnectedPanel();
+
+            flow.ProgramBlock();
+            Assert.Equal(TrxState.E_RX_WAIT_FOR_ACK, flow.TrxState);
+            flow.ProgramBlock();
+            Assert.Equal(TrxState.Download, flow.TrxState);
         }
 
         [Fact]

@@ -177,6 +177,10 @@ namespace FlasherCommunicator.WorkFlow
                 HexImageBuffer.Index += MemLimit.DEFAULT_BLOCK_BUF_BYTES;
 
             }
+            else
+            {
+                this.trxState = TrxState.E_RX_CMD_SWAP_BANK;
+            }
 
             if (HexImageBuffer.Index > HexImageBuffer.Idx_end)
             {
