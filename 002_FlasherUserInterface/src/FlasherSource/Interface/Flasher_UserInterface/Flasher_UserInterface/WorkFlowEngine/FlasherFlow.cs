@@ -272,13 +272,13 @@ namespace Flasher_UserInterface.WorkFlowEngine
                         if(subsystem_workflow.RecieveMessage == "8004"){
                            Thread.Sleep(500);
                         }
-                        if(Application.Current.MainWindow.IsEnabled && DataProgress <(Int32)ObjectList[11])
+                        Application.Current.Dispatcher.Invoke(() =>
                         {
-                            Application.Current.Dispatcher.Invoke(() =>
+                            if(Application.Current.MainWindow.IsEnabled && DataProgress <(Int32)ObjectList[11])
                             {
                                 Application.Current.MainWindow.IsEnabled = false;
-                            });
-                        }                      
+                            }
+                        });
 
                         if (check_packetcount == FlasherGlobalDefinitions.FQtyBytesExpected || lock_count == FlasherGlobalDefinitions.FQtyBytesExpected || FlasherGlobalDefinitions.FQtyBytesExpected == 0)
                         {
