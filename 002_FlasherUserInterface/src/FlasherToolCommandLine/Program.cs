@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Threading;
 using Flasher_UserInterface.Helper;
 using Flasher_UserInterface.WorkFlowEngine;
 
@@ -49,6 +51,7 @@ namespace Flasher_UserInterface.ConsoleApp
                 {
                     flasher_flow.FlasherDeviceResponse += NoDataResponse;
                     flasher_flow.FlasherProgressChanged += ProgressChanged;
+                    StartApplication();
                     string processor_name = await flasher_flow.GetProcessorName(file_path, 0);
                     process_name = processor_name;
 
@@ -100,6 +103,31 @@ namespace Flasher_UserInterface.ConsoleApp
             {
                 Console.WriteLine(retInt);
             }
+        }
+
+        /// <summary>
+        /// Starts the window program's App for FlasherFlow, on an STA thread of its own that serves its
+        /// dispatcher: App.xaml's resources and a main window that is never shown. Not App.Run()
+        /// </summary>
+        private static void StartApplication()
+        {
+            ManualResetEvent application_ready = new ManualResetEvent(false);
+            Thread application_thread = new Thread(delegate ()
+            {
+                // new App() posts its OnStartup, which would open the window once the dispatcher runs: dropped
+                DispatcherHookEventHandler drop_startup = (sender, e) => e.Operation.Abort();
+                Dispatcher.CurrentDispatcher.Hooks.OperationPosted += drop_startup;
+                App application = new App();
+                Dispatcher.CurrentDispatcher.Hooks.OperationPosted -= drop_startup;
+                application.InitializeComponent();
+                application.MainWindow = new Window();
+                application_ready.Set();
+                Dispatcher.Run();
+            });
+            application_thread.SetApartmentState(ApartmentState.STA);
+            application_thread.IsBackground = true;
+            application_thread.Start();
+            application_ready.WaitOne();
         }
 
         private void ProgramToPanel()
