@@ -39,6 +39,10 @@ namespace Flasher.Tests
 
             Assert.Equal((byte)ReturnType.import_hexfile_OK, Feed(parser, HexFile.End));
             Assert.Equal(HexType.HEX_FILE_END, parser.GetHexType());
+
+            // the next file, read by the same parser
+            Feed(parser, HexFile.Record(0, 0x1234, 0xCC, 0xDD));
+            Assert.Equal(new byte[] { 0xCC, 0xDD }, parser.GetHexData().Take(parser.GetHexNumDataBytes()));
         }
 
         [Fact]

@@ -42,6 +42,27 @@ namespace Flasher.Tests
         }
 
         [Fact]
+        public void APageThatDoesNotReadBackAsSentFailsTheFlashing()
+        {
+            panel.StuckCell = 0xC210;
+            var flow = Flash();
+            Assert.Equal(2, flow.NoResponse);
+            Assert.Equal(2, flow.Progress);
+
+            FlasherGlobalDefinitions.CrcHardware = true;
+            try
+            {
+                flow = Flash();
+                Assert.Equal(2, flow.NoResponse);
+                Assert.Equal(2, flow.Progress);
+            }
+            finally
+            {
+                FlasherGlobalDefinitions.CrcHardware = false;
+            }
+        }
+
+        [Fact]
         public void AnotherIdCodeStopsBeforeTheErase()
         {
             panel.IdCode = new byte[7];

@@ -1,3 +1,4 @@
+using System.IO;
 using FlasherCommunicator.FlasherDefinitions;
 using FlasherCommunicator.HexFileInfo;
 using FlasherCommunicator.HexFileValidation;
@@ -42,6 +43,9 @@ namespace Flasher.Tests
             Assert.Equal("hex_file_INVALID_IDENTIFIER", loader.HexFileResult(HexFile.Write(":02000000AABB0099", HexFile.End)));
             Assert.Equal("hex_file_EOF_NOT_FOUND", loader.HexFileResult(HexFile.Write(HexFile.Record(0, 0xC000, 1))));
             Assert.Equal("hex_file_EXTENDED_ADDRESS_OUT_OF_RANGE", loader.HexFileResult(HexFile.Write(HexFile.ExtendedLinear(0x0010), HexFile.End)));
+
+            Assert.Equal("hex_file_OPEN_OK", loader.HexFileResult(HexFile.Write(HexFile.End)));
+            Assert.NotEqual("hex_file_OPEN_OK", loader.HexFileResult(Path.Combine(Path.GetTempPath(), "missing.hex")));
         }
     }
 }

@@ -18,6 +18,8 @@ namespace Flasher.Tests
         public byte[] Flash = Enumerable.Repeat((byte)0xFF, 0x10000).ToArray();
         public byte[] IdCode = LoopCardImage.IdCode;
         public byte BaseCardReply = 0x06;
+        // a cell that stays erased when its page is programmed
+        public int StuckCell = -1;
 
         private static readonly FlastStates[] TxCompleteStates =
         {
@@ -28,6 +30,7 @@ namespace Flasher.Tests
         private readonly Queue<byte[]> transmits = new Queue<byte[]>();
         private bool id_checked;
         private int program_page = -1;
+        private int last_page;
 
         // Run() stands for the events that FlasherFlow hooks
         public event EventHandler<TOnTxCompleteArgs> OnTxComplete { add { } remove { } }
@@ -69,6 +72,10 @@ namespace Flasher.Tests
             if (program_page >= 0)
             {
                 data.CopyTo(Flash, program_page);
+                if (StuckCell >= 0)
+                {
+                    Flash[StuckCell] = 0xFF;
+                }
                 program_page = -1;
                 return null;
             }
@@ -89,8 +96,15 @@ namespace Flasher.Tests
                     Flash = Enumerable.Repeat((byte)0xFF, 0x10000).ToArray();
                     return null;
                 case 0x41:
-                    program_page = (data[1] << 8) + (data[2] << 16);
+                    program_page = last_page = (data[1] << 8) + (data[2] << 16);
                     return null;
+                case 0xFD:
+                    int crc = 0;
+                    foreach (byte cell in Flash.Skip(last_page).Take(256))
+                    {
+                        CrcMethod.CrcInputByte(ref crc, cell);
+                    }
+                    return new[] { (byte)crc, (byte)(crc >> 8) };
             }
             return null;
         }

@@ -275,7 +275,7 @@ namespace FlasherCommunicator.HexFileValidation
                             importHexFileStep = 0;
                             importHexfileLoopCtr = 0;
                             importHexFileByteCount = 0;
-                            ptrBuf = hexBuf; // set pointer to buffer
+                            Array.Clear(ptrBuf, 0, ptrBuf.Length); // clear the data byte buffer
                         }
                         if (HexType.HEX_EXTENDED_SEG_ADDR == hexRecordType)
                         {
@@ -307,7 +307,7 @@ namespace FlasherCommunicator.HexFileValidation
                     importHexFileStep = 0;
                     importHexfileLoopCtr = 0;
                     importHexFileByteCount = 0;
-                    ptrBuf = hexBuf;
+                    Array.Clear(ptrBuf, 0, ptrBuf.Length);
                     hexFileError = true;
                     importHexFileAddressUpperWord = 0;
                     extendedLinearAddressingMode = false;

@@ -68,9 +68,9 @@ namespace FlasherCommunicator.HexFileValidation
 
             try
             {
+                str_list.Clear();
                 if (File.Exists(fileName))
                 {
-                    str_list.Clear();
                     str_list.Add(fileName);
                     str_list = File.ReadAllLines(fileName).ToList();
                 }
@@ -128,6 +128,9 @@ namespace FlasherCommunicator.HexFileValidation
                                 return;
                             }
                             break;
+                        case ext_sega_adr:
+                            extended_address = (16 * ValidateHexFile.HexStrToInt(fileName.Substring((10 ) - 1, hex_record.QtyDataBytes * 2)));
+                            break;
                          default: debug_found = true;
                             break;
 
@@ -177,7 +180,7 @@ namespace FlasherCommunicator.HexFileValidation
         {
             for (int index = (int)FlasherGlobalDefinitions.TAccessAddress.ProgramSpace; index < FlasherGlobalDefinitions.maximumMemBufferSize; index += FlasherGlobalDefinitions.maxPageSize)
             {
-                for (int k = 0; k < FlasherGlobalDefinitions.maxPageSize - 1; k++)
+                for (int k = 0; k <= FlasherGlobalDefinitions.maxPageSize - 1; k++)
                 {
                     if (FlasherGlobalDefinitions.FlashArray[index + k] != FlasherGlobalDefinitions.defaultFlashVerifyData)
                     {
@@ -195,17 +198,19 @@ namespace FlasherCommunicator.HexFileValidation
         /// <returns></returns>
         public virtual Boolean FoundLastPageinHexFile(ref int lPage)
         {
+            Boolean found = false;
             for (int index = (int)FlasherGlobalDefinitions.TAccessAddress.ProgramSpace; index < FlasherGlobalDefinitions.maximumMemBufferSize; index += FlasherGlobalDefinitions.maxPageSize)
             {
-                for (int k = 0; k < FlasherGlobalDefinitions.maxPageSize - 1; k++)
+                for (int k = 0; k <= FlasherGlobalDefinitions.maxPageSize - 1; k++)
                 {
                     if (FlasherGlobalDefinitions.FlashArray[index + k] != FlasherGlobalDefinitions.defaultFlashVerifyData)
                     {
                         lPage = index;
+                        found = true;
                     } 
                 }
             }
-            return true;
+            return found;
         }
         /// <summary>
         /// Load the id code from flash memory

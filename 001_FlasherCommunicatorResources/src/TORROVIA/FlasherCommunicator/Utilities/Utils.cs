@@ -55,10 +55,10 @@ namespace FlasherCommunicator.Utilities
                 else
                 {
                     value = tempBuff[index].ToString();
-                    packet = 250 + value + 253;
                 }
+                packet = packet + value;
             }
-            return packet;
+            return 250 + packet + 253;
         }
 
         /// <summary>

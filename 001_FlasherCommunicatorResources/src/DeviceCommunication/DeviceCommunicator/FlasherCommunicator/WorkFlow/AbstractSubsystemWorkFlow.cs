@@ -347,12 +347,12 @@ namespace FlasherCommunicator.WorkFlow
                             {
                                 rxbytedata = Utils.StringToByteArray(RecieveMessage);
                                 frx_structure = RecieveMessage.ToCharArray();
-                                if ((FlasherGlobalDefinitions.FRxMes.Length < FlasherGlobalDefinitions.FQtyBytesExpected) && (FlasherGlobalDefinitions.FRxMes.Length < len_Two_Five_Five))
+                                if ((FlasherGlobalDefinitions.FRxMes.Length < FlasherGlobalDefinitions.FQtyBytesExpected) && (FlasherGlobalDefinitions.FRxMes.Length < len_two_five_six))
                                 {
-                                    FlasherGlobalDefinitions.FRxMes += frx_structure;
-                                    frx_msg += frx_structure;
                                     if ((FlasherGlobalDefinitions.FRxcount < len_two_five_six) && (rxbytedata.Length > FlasherGlobalDefinitions.FRxcount))
                                     {
+                                        FlasherGlobalDefinitions.FRxMes += (char)rxbytedata[FlasherGlobalDefinitions.FRxcount];
+                                        frx_msg += (char)rxbytedata[FlasherGlobalDefinitions.FRxcount];
                                         FlasherGlobalDefinitions.FRxBufferData[FlasherGlobalDefinitions.FRxcount] = rxbytedata[FlasherGlobalDefinitions.FRxcount];
                                         FlasherGlobalDefinitions.FRxcount += 1;
                                     }
@@ -517,6 +517,10 @@ namespace FlasherCommunicator.WorkFlow
                                             this.fileLogger.RecordLog(LogLevel.Info, "Flashing Success", file_name);
                                         }
                                     }
+                                    else
+                                    {
+                                        NoResponse = 2;
+                                    }
                                     break;
                                 case FlastStates.flash_PROGRAM_PAGE_CHECKSUM:
                                     if (rxbytedata != null && rxbytedata.Length == len_Two)
@@ -534,6 +538,10 @@ namespace FlasherCommunicator.WorkFlow
                                             {
                                                 this.fileLogger.RecordLog(LogLevel.Info, "Flashing Success", file_name);
                                             }
+                                        }
+                                        else
+                                        {
+                                            NoResponse = 2;
                                         }
                                     }
                                     else
@@ -587,7 +595,7 @@ namespace FlasherCommunicator.WorkFlow
             bool bVerifyStatus = true;
             for (int counti = 0; counti <= len_Two_Five_Five; counti++)
             {
-                if (ftx_pagesent[counti] != FlasherGlobalDefinitions.FlashArray[first_pageaddrs + counti])
+                if (ftx_pagesent[counti] != FlasherGlobalDefinitions.FRxBufferData[counti])
                 {
                     bVerifyStatus = false;
                 }
@@ -633,7 +641,7 @@ namespace FlasherCommunicator.WorkFlow
             int qrt = fAddrs / len_two_five_six;
             int qwt = qrt % len_two_five_six;
             int qrt3 = qrt / len_two_five_six;
-            string tSendAddresses = ((byte)0xFF).ToString("X") + qwt.ToString("X") + qrt3.ToString("X2");
+            string tSendAddresses = ((byte)0xFF).ToString("X") + qwt.ToString("X2") + qrt3.ToString("X2");
             byte[] bSendAddress = Utils.StringToByteArray(tSendAddresses);
             SendFlashMessage(bSendAddress, len_two_five_six, 100);
         }

@@ -203,6 +203,9 @@ namespace FlasherCommunicator.WorkFlow
                     if (0x18 == buffer[0])
                     {
                         this.sMsg = "CANCEL received!";
+                        this.NoResponse = (int)ErrorCode.ErrCommun;
+                        this.trxState = TrxState.E_RX_IDLE;
+                        return;
                     }
                     if (0x15 == buffer[0])
                     {
@@ -316,6 +319,8 @@ namespace FlasherCommunicator.WorkFlow
                                         else
                                         {
                                             this.sMsg = "Block verification failed!";
+                                            this.NoResponse = (int)ErrorCode.ErrCommun;
+                                            this.trxState = TrxState.E_RX_IDLE;
                                         }
                                     }
                                 }
@@ -347,7 +352,10 @@ namespace FlasherCommunicator.WorkFlow
                                 this.BuildFlashCMD((uint)FlashCommand.CHKSUM_CMD_0x0B, 1, 0);
                                 this.SendFlashCMD();
                             }
-                            this.trxState = TrxState.E_RX_IDLE;
+                            else
+                            {
+                                this.trxState = TrxState.E_RX_IDLE;
+                            }
                             break;
                         case (uint)FlashCommand.Cmd1_ForceBankSwap_ND:
                             if (true == this.XmodemRxFrame(buffer, numOfBytes))
