@@ -92,10 +92,12 @@ namespace Flasher_UserInterface.ConsoleApp
                 if (ret_failure == true)
                 {
                     Console.WriteLine(retInt);
+                    break;
                 }
                 else if (percent == 100)
                 {
                     Console.WriteLine(retInt);
+                    break;
                 }
                 System.Threading.Thread.Sleep(TimeSpan.FromSeconds(i));
             }

@@ -14,9 +14,12 @@ namespace Flasher_UserInterface.ViewModels
 
         public SplashScreenViewModel() {
 
-            BitmapImage bitmap_image = new BitmapImage(new Uri(Path.Combine(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location), SPLASH_SCREEN_IMAGE)));
+            BitmapImage bitmap_image = new BitmapImage();
+            bitmap_image.BeginInit();
+            bitmap_image.UriSource = new Uri(Path.Combine(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location), SPLASH_SCREEN_IMAGE));
             bitmap_image.DecodePixelHeight = 300;
             bitmap_image.DecodePixelWidth = 400;
+            bitmap_image.EndInit();
             SplashScreenImage = bitmap_image;
         }
         public ImageSource SplashScreenImage

@@ -465,13 +465,17 @@ namespace Flasher_UserInterface.WorkFlowEngine
             {
                 process_name = "20";
                 ConnectPanel();
-                if (channel != null)
+                if (channel != null && channel.IsOpen)
                 {
                     Thread.Sleep(500);
                     subsystem_workflow.InitialiseDeviceCommunicator(channel);
+                    subsystem_enquiry_reply = null;
                     subsystem_workflow.MakeandSendPacket(((byte)20).ToString("X") + ((byte)object_list[8]).ToString("X"));
 
-                    manual_reset_event.WaitOne();
+                    if (!manual_reset_event.WaitOne(10 * 1000))
+                    {
+                        channel.CloseConnection();
+                    }
                 }
             }
             else
@@ -533,6 +537,10 @@ namespace Flasher_UserInterface.WorkFlowEngine
                             {
                                 process_name = "MX5CR8CLoopCard";
                             }
+                        }
+                        else
+                        {
+                            process_name = "Invalid";
                         }
                     }
                     break;
@@ -699,7 +707,7 @@ namespace Flasher_UserInterface.WorkFlowEngine
             }
             catch(Exception)
             {
-              
+                NoResponse = 2;
             }
         }//ProgramMainProcessor
 
@@ -786,6 +794,7 @@ namespace Flasher_UserInterface.WorkFlowEngine
                     channel.CloseConnection();
                 }
 
+                manual_reset_event?.Set();
                 manual_reset_event = null;
             }
         }//ResetConnection
