@@ -67,7 +67,7 @@ namespace Flasher_UserInterface.ConsoleApp
                             break;
                         
                         default :
-                            Console.WriteLine(process_name.ToString());
+                            Console.WriteLine(process_name);
                             Console.WriteLine("Programming Failed");
                             Console.WriteLine(0.ToString());
                             break;
