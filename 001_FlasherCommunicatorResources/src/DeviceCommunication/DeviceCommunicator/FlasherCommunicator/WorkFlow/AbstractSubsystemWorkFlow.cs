@@ -312,7 +312,6 @@ namespace FlasherCommunicator.WorkFlow
             {
                 byte tAck, tTmp;
                 string tMsgCheck;
-                char[] frx_structure = null;
                 int qty = 0;
                 byte[] rxbytedata = null;
                 bool bRxOK = false;
@@ -346,7 +345,6 @@ namespace FlasherCommunicator.WorkFlow
                             if (RecieveMessage != null)
                             {
                                 rxbytedata = Utils.StringToByteArray(RecieveMessage);
-                                frx_structure = RecieveMessage.ToCharArray();
                                 if ((FlasherGlobalDefinitions.FRxMes.Length < FlasherGlobalDefinitions.FQtyBytesExpected) && (FlasherGlobalDefinitions.FRxMes.Length < len_two_five_six))
                                 {
                                     if ((FlasherGlobalDefinitions.FRxcount < len_two_five_six) && (rxbytedata.Length > FlasherGlobalDefinitions.FRxcount))
