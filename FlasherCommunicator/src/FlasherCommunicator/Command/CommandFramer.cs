@@ -1,5 +1,5 @@
 using System.Linq;
-using FlasherCommunicator.CommandStrcture;
+using FlasherCommunicator.CommandStructure;
 using FlasherCommunicator.FlasherDefinitions;
 using FlasherCommunicator.WorkFlow;
 

@@ -1,6 +1,6 @@
 using FlasherCommunicator.ChecksumCRC;
 using FlasherCommunicator.Command;
-using FlasherCommunicator.CommandStrcture;
+using FlasherCommunicator.CommandStructure;
 using FlasherCommunicator.FlasherDefinitions;
 using FlasherCommunicator.HexFileValidation;
 using FlasherCommunicator.Interface;

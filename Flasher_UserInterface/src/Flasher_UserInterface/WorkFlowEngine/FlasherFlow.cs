@@ -1,4 +1,4 @@
-using DeviceCommunicator.AbstractDeviceCommnunicator;
+using DeviceCommunicator.AbstractDeviceCommunicator;
 using DeviceCommunicator.DeviceEnums;
 using DeviceCommunicator.DeviceFactory;
 using DeviceCommunicator.DeviceInterface;

@@ -1,4 +1,4 @@
-namespace FlasherCommunicator.CommandStrcture
+namespace FlasherCommunicator.CommandStructure
 {
     /// <summary>
     /// How the subsystem is programmed, and what the base card answered about it

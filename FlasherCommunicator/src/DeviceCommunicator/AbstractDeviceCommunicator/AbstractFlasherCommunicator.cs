@@ -1,7 +1,7 @@
 using DeviceCommunicator.DeviceEnums;
 using DeviceCommunicator.DeviceInterface;
 
-namespace DeviceCommunicator.AbstractDeviceCommnunicator
+namespace DeviceCommunicator.AbstractDeviceCommunicator
 {
     public abstract class AbstractFlasherCommunicator
     {

@@ -1,4 +1,4 @@
-namespace FlasherCommunicator.CommandStrcture
+namespace FlasherCommunicator.CommandStructure
 {
     public enum FlashAction
     {
