@@ -38,7 +38,7 @@ namespace Flasher.Tests
             Assert.Equal(image, panel.Flash);
             Assert.Equal(3, flow.Progress);
             Assert.Equal(0, flow.NoResponse);
-            Assert.Equal(FlastStates.flash_PROGRAM_PAGE_READ_VERIFY, flow.FState);
+            Assert.Equal(FlashStates.flash_PROGRAM_PAGE_READ_VERIFY, flow.FState);
         }
 
         [Fact]
@@ -91,7 +91,7 @@ namespace Flasher.Tests
             var flow = Flash();
 
             Assert.Equal(101, flow.Progress);
-            Assert.Equal(FlastStates.flash_INITIALISATION_STAGE_VIA_BASECARD, flow.FState);
+            Assert.Equal(FlashStates.flash_INITIALISATION_STAGE_VIA_BASECARD, flow.FState);
         }
     }
 }

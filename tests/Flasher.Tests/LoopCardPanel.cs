@@ -21,10 +21,10 @@ namespace Flasher.Tests
         // a cell that stays erased when its page is programmed
         public int StuckCell = -1;
 
-        private static readonly FlastStates[] TxCompleteStates =
+        private static readonly FlashStates[] TxCompleteStates =
         {
-            FlastStates.MadeAndSentPacket, FlastStates.MadeAndSentPacketline, FlastStates.Send_Repeat_Packet,
-            FlastStates.SubSys_Read_Packet, FlastStates.SubSys_Read_RepeatPacket
+            FlashStates.MadeAndSentPacket, FlashStates.MadeAndSentPacketline, FlashStates.Send_Repeat_Packet,
+            FlashStates.SubSys_Read_Packet, FlashStates.SubSys_Read_RepeatPacket
         };
 
         private readonly Queue<byte[]> transmits = new Queue<byte[]>();

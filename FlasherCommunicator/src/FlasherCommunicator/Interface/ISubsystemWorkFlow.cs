@@ -14,7 +14,7 @@ namespace FlasherCommunicator.Interface
         int NoResponse { get; set; }
         string RecieveMessage { get; set; }
 
-        FlastStates FState { get; set; }
+        FlashStates FState { get; set; }
 
         void FlasherEventHandler(int data_count);
 

@@ -147,13 +147,13 @@ namespace FlasherCommunicator.WorkFlow
                 }
                 if (TProgramControl.Program_via_basecard)
                 {
-                    FState = FlastStates.flash_ENQUIRE_BASECARD_HAS_THIS_SUBSYSTEM;
+                    FState = FlashStates.flash_ENQUIRE_BASECARD_HAS_THIS_SUBSYSTEM;
                     DataTransmit();
                 }
                 else if (TProgramControl.Program_methods_available == 0)
                 {
                     FlasherGlobalDefinitions.TiDArray = FileInformation.IdCode;
-                    FState = FlastStates.flash_INITIALISATION_STAGE;
+                    FState = FlashStates.flash_INITIALISATION_STAGE;
                     DataTransmit();
                 }
                 else
@@ -180,12 +180,12 @@ namespace FlasherCommunicator.WorkFlow
             FlasherGlobalDefinitions.TRxcount = 0;
             switch (FState)
             {
-                case FlastStates.flash_ENQUIRE_BASECARD_HAS_THIS_SUBSYSTEM:
+                case FlashStates.flash_ENQUIRE_BASECARD_HAS_THIS_SUBSYSTEM:
                     byte SendAddress = 0x14;
                     MakeandSendPacket(SendAddress.ToString("X") + FlasherGlobalDefinitions.Code.ToString("X"));
                     Thread.Sleep(2000);
                     break;
-                case FlastStates.flash_INITIALISATION_STAGE_VIA_BASECARD:
+                case FlashStates.flash_INITIALISATION_STAGE_VIA_BASECARD:
                     byte Destination = 0x13;
 
                     strRawDataPacket = Destination.ToString("X");
@@ -194,13 +194,13 @@ namespace FlasherCommunicator.WorkFlow
                     byte[] formulatedData = this.MakePacket(50, 0, strRawDataPacket);
                     this.SendFlashMessage(formulatedData, 1, 0);
                     break;
-                case FlastStates.flash_USER_SET_BOOT_MODE_ON_PANEL_PERIPHERAL:
+                case FlashStates.flash_USER_SET_BOOT_MODE_ON_PANEL_PERIPHERAL:
                     SendFlashMessage(data = CommandFramer.CMND_USER_SET_BOOT_MODE_ON_PANEL_PERIPHERAL(), 1, 1000);
                     break;
-                case FlastStates.flash_INITIALISATION_STAGE:
+                case FlashStates.flash_INITIALISATION_STAGE:
                     SendFlashMessage(data = new byte[1], 0, 0);
                     break;
-                case FlastStates.flash_INITIALISATION_STAGE_1_15:
+                case FlashStates.flash_INITIALISATION_STAGE_1_15:
                     for (int i = 0; i < 15; i++)
                     {
                         this.SendFlashMessage(new byte[1], 0, 0);
@@ -209,48 +209,48 @@ namespace FlasherCommunicator.WorkFlow
                     fCounter = 16;
                     this.TXCompleteHandler();
                     break;
-                case FlastStates.flash_INITIALISATION_STAGE_16:
+                case FlashStates.flash_INITIALISATION_STAGE_16:
                     byte bInitByte = 0xB0;
                     data = new byte[] { bInitByte };
                     SendFlashMessage(data, 1, 0);
                     break;
-                case FlastStates.flash_SET_BAUD_RATE:
+                case FlashStates.flash_SET_BAUD_RATE:
                     byte tBaudRate = 0xB2;
                     data = new byte[] { tBaudRate };
                     SendFlashMessage(data, 1, 0);
                     break;
-                case FlastStates.flash_READ_BOOT_VERSION:
+                case FlashStates.flash_READ_BOOT_VERSION:
                     SendFlashMessage(data = CommandFramer.CMND_READ_BOOT_VERSION(), 8, 0);
                     break;
-                case FlastStates.flash_CLEAR_STATUS:
+                case FlashStates.flash_CLEAR_STATUS:
                     SendFlashMessage(data = CommandFramer.CMND_PROGRAM_CLEAR_STATUS(), 0, 0);
                     break;
-                case FlastStates.flash_WRITE_ID_CHECK:
+                case FlashStates.flash_WRITE_ID_CHECK:
                     SendFlashMessage(data = CommandFramer.CMND_WRITE_ID_CHECK(), 0, 0);
                     break;
-                case FlastStates.flash_CHECK_ID_STATUS:
+                case FlashStates.flash_CHECK_ID_STATUS:
                     SendFlashMessage(data = CommandFramer.CMND_CHECK_ID_STATUS(), 2, 0);
                     break;
-                case FlastStates.flash_CHECK_PRODUCT_CODE:
+                case FlashStates.flash_CHECK_PRODUCT_CODE:
                     SendFlashMessage(data = CommandFramer.CMND_CHECK_PRODUCT_CODE(), len_two_five_six, 0);
                     break;
-                case FlastStates.flash_ERASE_BLOCKS:
+                case FlashStates.flash_ERASE_BLOCKS:
                     SendFlashMessage(data = CommandFramer.CMND_ERASE_BLOCKS(), 0, 0);
                     break;
-                case FlastStates.flash_CHECK_BLOCKS_ERASED:
+                case FlashStates.flash_CHECK_BLOCKS_ERASED:
                     SendFlashMessage(data = CommandFramer.CMND_CHECK_BLOCKS_ERASED(), 2, 0);
                     break;
-                case FlastStates.flash_PROGRAM_PAGE:
+                case FlashStates.flash_PROGRAM_PAGE:
                     TxProgramData(first_pageaddrs);
                     Thread.Sleep(10);
                     break;
-                case FlastStates.flash_PROGRAM_PAGE_STATUS:
+                case FlashStates.flash_PROGRAM_PAGE_STATUS:
                     SendFlashMessage(data = CommandFramer.CMND_PROGRAM_PAGE_STATUS(), 2, 0);
                     break;
-                case FlastStates.flash_PROGRAM_PAGE_READ_VERIFY:
+                case FlashStates.flash_PROGRAM_PAGE_READ_VERIFY:
                     TxProgramDataVerfiy(first_pageaddrs);
                     break;
-                case FlastStates.flash_PROGRAM_PAGE_CHECKSUM:
+                case FlashStates.flash_PROGRAM_PAGE_CHECKSUM:
                     byte tCheckSumByte = 0xFD;
                     data = new byte[] { tCheckSumByte };
                     SendFlashMessage(data, 2, 0);
@@ -269,28 +269,28 @@ namespace FlasherCommunicator.WorkFlow
         {
             switch (this.FState)
             {
-                case FlastStates.flash_INITIALISATION_STAGE:
-                    this.FState = FlastStates.flash_INITIALISATION_STAGE_1_15;
+                case FlashStates.flash_INITIALISATION_STAGE:
+                    this.FState = FlashStates.flash_INITIALISATION_STAGE_1_15;
                     this.DataTransmit();
                     break;
-                case FlastStates.flash_INITIALISATION_STAGE_1_15:
+                case FlashStates.flash_INITIALISATION_STAGE_1_15:
                     if (fCounter > 15)
                     {
-                        FState = FlastStates.flash_INITIALISATION_STAGE_16;
+                        FState = FlashStates.flash_INITIALISATION_STAGE_16;
                         this.DataTransmit();
                     }
                     break;
-                case FlastStates.flash_WRITE_ID_CHECK:
-                    this.FState = FlastStates.flash_CHECK_ID_STATUS;
+                case FlashStates.flash_WRITE_ID_CHECK:
+                    this.FState = FlashStates.flash_CHECK_ID_STATUS;
                     this.DataTransmit();
                     break;
-                case FlastStates.flash_ERASE_BLOCKS:
-                    this.FState = FlastStates.flash_CHECK_BLOCKS_ERASED;
+                case FlashStates.flash_ERASE_BLOCKS:
+                    this.FState = FlashStates.flash_CHECK_BLOCKS_ERASED;
                     this.DataTransmit();
                     break;
-                case FlastStates.flash_PROGRAM_PAGE:
+                case FlashStates.flash_PROGRAM_PAGE:
                     this.FpageSEnt++;
-                    this.FState = FlastStates.flash_PROGRAM_PAGE_STATUS;
+                    this.FState = FlashStates.flash_PROGRAM_PAGE_STATUS;
                     this.DataTransmit();
                     this.Progress = FpageSEnt;
                     if (Utils.IsLogEnabled)
@@ -317,7 +317,7 @@ namespace FlasherCommunicator.WorkFlow
                 bool bRxOK = false;
                 int tCount;
 
-                if (FState == FlastStates.flash_ENQUIRE_BASECARD_HAS_THIS_SUBSYSTEM && this.pCount == 0)
+                if (FState == FlashStates.flash_ENQUIRE_BASECARD_HAS_THIS_SUBSYSTEM && this.pCount == 0)
                 {
                     this.pCount++;
                     ProcessBaseCardData(dCount);
@@ -359,7 +359,7 @@ namespace FlasherCommunicator.WorkFlow
                         }
                     }
 
-                    if (this.RecieveMessage == "8004" && this.FState == FlastStates.flash_CHECK_ID_STATUS)
+                    if (this.RecieveMessage == "8004" && this.FState == FlashStates.flash_CHECK_ID_STATUS)
                     {
                         NoResponse = 2;
                         this.MessageBoxResponseForFlash(MessageType.CUSTOMER_ID_CHECK_ERROR);
@@ -372,7 +372,7 @@ namespace FlasherCommunicator.WorkFlow
                         {
                             switch (this.FState)
                             {
-                                case FlastStates.flash_INITIALISATION_STAGE_VIA_BASECARD:
+                                case FlashStates.flash_INITIALISATION_STAGE_VIA_BASECARD:
                                     frx_msg = string.Empty;
                                     bRxOK = false;
                                     if (rxbytedata != null && rxbytedata[0] == 0x06)
@@ -388,68 +388,68 @@ namespace FlasherCommunicator.WorkFlow
                                     {
                                         fFailed = true;
                                         fCounter = 1;
-                                        FState = FlastStates.flash_USER_SET_BOOT_MODE_ON_PANEL_PERIPHERAL;
+                                        FState = FlashStates.flash_USER_SET_BOOT_MODE_ON_PANEL_PERIPHERAL;
                                         DataTransmit();
                                     }
                                     break;
-                                case FlastStates.flash_USER_SET_BOOT_MODE_ON_PANEL_PERIPHERAL:
+                                case FlashStates.flash_USER_SET_BOOT_MODE_ON_PANEL_PERIPHERAL:
                                     if (rxbytedata != null && rxbytedata[0] == 0x06)
                                     {
                                         fFailed = false;
                                         fCounter = 1;
-                                        FState = FlastStates.flash_READ_BOOT_VERSION;
+                                        FState = FlashStates.flash_READ_BOOT_VERSION;
                                         DataTransmit();
                                     }
                                     break;
-                                case FlastStates.flash_INITIALISATION_STAGE:
-                                    FState = FlastStates.flash_INITIALISATION_STAGE_1_15;
+                                case FlashStates.flash_INITIALISATION_STAGE:
+                                    FState = FlashStates.flash_INITIALISATION_STAGE_1_15;
                                     DataTransmit();
                                     fFailed = false;
                                     break;
-                                case FlastStates.flash_INITIALISATION_STAGE_16:
+                                case FlashStates.flash_INITIALISATION_STAGE_16:
                                     tAck = Convert.ToByte(rxbytedata[0]);
                                     if (tAck == 0xB0)
                                     {
-                                        FState = FlastStates.flash_SET_BAUD_RATE;
-                                        FState = FlastStates.flash_READ_BOOT_VERSION;
+                                        FState = FlashStates.flash_SET_BAUD_RATE;
+                                        FState = FlashStates.flash_READ_BOOT_VERSION;
                                         DataTransmit();
                                         fFailed = false;
                                     }
                                     break;
-                                case FlastStates.flash_SET_BAUD_RATE:
+                                case FlashStates.flash_SET_BAUD_RATE:
                                     tAck = 0x02;
                                     if (Convert.ToByte(rxbytedata[0]) == tAck)
                                     {
                                         fFailed = false;
-                                        FState = FlastStates.flash_READ_BOOT_VERSION;
+                                        FState = FlashStates.flash_READ_BOOT_VERSION;
                                         DataTransmit();
                                     }
                                     break;
-                                case FlastStates.flash_READ_BOOT_VERSION:
-                                    FState = FlastStates.flash_WRITE_ID_CHECK;
+                                case FlashStates.flash_READ_BOOT_VERSION:
+                                    FState = FlashStates.flash_WRITE_ID_CHECK;
                                     fFailed = false;
                                     DataTransmit();
                                     break;
-                                case FlastStates.flash_CHECK_ID_STATUS:
+                                case FlashStates.flash_CHECK_ID_STATUS:
                                     if (rxbytedata != null && rxbytedata.Length == 2)
                                     {                                        
                                         tAck = Convert.ToByte(rxbytedata[0]);
                                         tTmp = Convert.ToByte(rxbytedata[1]);
                                         if (tTmp == 0x0C)
                                         {
-                                            FState = FlastStates.flash_CHECK_PRODUCT_CODE;
+                                            FState = FlashStates.flash_CHECK_PRODUCT_CODE;
                                             fFailed = false;
                                             DataTransmit();
                                         }
                                         if (tTmp == 0x6C)
                                         {
-                                            FState = FlastStates.flash_CHECK_PRODUCT_CODE;
+                                            FState = FlashStates.flash_CHECK_PRODUCT_CODE;
                                             fFailed = false;
                                             DataTransmit();
                                         }
                                     }
                                     break;
-                                case FlastStates.flash_CHECK_PRODUCT_CODE:
+                                case FlashStates.flash_CHECK_PRODUCT_CODE:
                                     for (int i = 0; i < len_Two_Five_Five; i++)
                                     {
                                         this.chip_guardata[i] = FlasherGlobalDefinitions.FRxBufferData[i];
@@ -457,7 +457,7 @@ namespace FlasherCommunicator.WorkFlow
                                     if (CheckFileCompatibility())
                                     {
                                         fFailed = false;
-                                        FState = FlastStates.flash_ERASE_BLOCKS;
+                                        FState = FlashStates.flash_ERASE_BLOCKS;
                                         DataTransmit();
                                     }
                                     else
@@ -466,28 +466,28 @@ namespace FlasherCommunicator.WorkFlow
                                         this.MessageBoxResponseForFlash(MessageType.WRONG_CARD_FITTED);
                                     } 
                                     break;
-                                case FlastStates.flash_CHECK_BLOCKS_ERASED:
+                                case FlashStates.flash_CHECK_BLOCKS_ERASED:
                                     if (rxbytedata != null && rxbytedata.Length == 2)
                                     {
                                         fFailed = false;                                        
                                         if (file_validation.FoundFirstPageinHexFile(ref first_pageaddrs))
                                         {
-                                            FState = FlastStates.flash_PROGRAM_PAGE;
+                                            FState = FlashStates.flash_PROGRAM_PAGE;
                                             DataTransmit();
                                             
                                         }
                                     }
                                     break;
-                                case FlastStates.flash_PROGRAM_PAGE_STATUS:
+                                case FlashStates.flash_PROGRAM_PAGE_STATUS:
                                     if (rxbytedata != null && rxbytedata.Length == 2)
                                     {
                                         if (FlasherGlobalDefinitions.CrcHardware)
                                         {
-                                            FState = FlastStates.flash_PROGRAM_PAGE_CHECKSUM;
+                                            FState = FlashStates.flash_PROGRAM_PAGE_CHECKSUM;
                                         }
                                         else
                                         {
-                                            FState = FlastStates.flash_PROGRAM_PAGE_READ_VERIFY;
+                                            FState = FlashStates.flash_PROGRAM_PAGE_READ_VERIFY;
                                         }
                                         this.DataTransmit();
                                         fFailed = false;
@@ -497,12 +497,12 @@ namespace FlasherCommunicator.WorkFlow
                                         ProgramFailRetry();
                                     }
                                     break;
-                                case FlastStates.flash_PROGRAM_PAGE_READ_VERIFY:
+                                case FlashStates.flash_PROGRAM_PAGE_READ_VERIFY:
                                     if (rxbytedata != null && rxbytedata.Length == len_two_five_six && VerifySentData())
                                     {
                                         if (Utils.FoundNextPageinHexFile(first_pageaddrs, ref first_pageaddrs))
                                         {
-                                            FState = FlastStates.flash_PROGRAM_PAGE;
+                                            FState = FlashStates.flash_PROGRAM_PAGE;
                                             DataTransmit();
                                             fFailed = false;
                                             if (Utils.IsLogEnabled)
@@ -520,7 +520,7 @@ namespace FlasherCommunicator.WorkFlow
                                         NoResponse = 2;
                                     }
                                     break;
-                                case FlastStates.flash_PROGRAM_PAGE_CHECKSUM:
+                                case FlashStates.flash_PROGRAM_PAGE_CHECKSUM:
                                     if (rxbytedata != null && rxbytedata.Length == len_Two)
                                     {
                                         int tRemoteCRC = Convert.ToByte(rxbytedata[0]) + (Convert.ToByte(rxbytedata[1]) * len_two_five_six);
@@ -528,7 +528,7 @@ namespace FlasherCommunicator.WorkFlow
                                         {
                                             if (Utils.FoundNextPageinHexFile(first_pageaddrs, ref first_pageaddrs))
                                             {
-                                                FState = FlastStates.flash_PROGRAM_PAGE;
+                                                FState = FlashStates.flash_PROGRAM_PAGE;
                                                 DataTransmit();
                                                 fFailed = false;
                                             }
@@ -654,7 +654,7 @@ namespace FlasherCommunicator.WorkFlow
         {
             FlasherGlobalDefinitions.FQtyBytesExpected = qtyreplyBytes;
             FlasherGlobalDefinitions.FReplyExpected = qtyreplyBytes > 0;
-            if ((msDelay > 0) && (FState == FlastStates.flash_USER_SET_BOOT_MODE_ON_PANEL_PERIPHERAL))
+            if ((msDelay > 0) && (FState == FlashStates.flash_USER_SET_BOOT_MODE_ON_PANEL_PERIPHERAL))
             {
                 Thread.Sleep(msDelay);
             }
@@ -836,9 +836,9 @@ namespace FlasherCommunicator.WorkFlow
                 lRecAdrs = FlasherGlobalDefinitions.TCommsPacketRecadrs;
             }
 
-            if ((lRecAdrsPacID == 0x7D0) && (FState == FlastStates.flash_ENQUIRE_BASECARD_HAS_THIS_SUBSYSTEM))
+            if ((lRecAdrsPacID == 0x7D0) && (FState == FlashStates.flash_ENQUIRE_BASECARD_HAS_THIS_SUBSYSTEM))
             {
-                FState = FlastStates.flash_INITIALISATION_STAGE_VIA_BASECARD;
+                FState = FlashStates.flash_INITIALISATION_STAGE_VIA_BASECARD;
                 fFailed = false;
                 DataTransmit();
             }
@@ -883,7 +883,7 @@ namespace FlasherCommunicator.WorkFlow
                     fFailed = false;
                 }
 
-                if ((fFailed == false) && (FState != FlastStates.flash_INITIALISATION_STAGE_VIA_BASECARD))
+                if ((fFailed == false) && (FState != FlashStates.flash_INITIALISATION_STAGE_VIA_BASECARD))
                 {
                     if (TProgramControl.Base_card_subsystem.Name.Contains("PSU"))
                     {
@@ -893,20 +893,20 @@ namespace FlasherCommunicator.WorkFlow
                     {
                         TProgramControl.Base_card_subsystem.Selected_index = loop_driver_index;
                     }
-                    FState = FlastStates.flash_INITIALISATION_STAGE_VIA_BASECARD;
+                    FState = FlashStates.flash_INITIALISATION_STAGE_VIA_BASECARD;
                     DataTransmit();
                 }
                 else
                 {
                     TProgramControl.Base_card_subsystem.Selected_index = loop_driver_index;
-                    FState = FlastStates.flash_INITIALISATION_STAGE_VIA_BASECARD;
+                    FState = FlashStates.flash_INITIALISATION_STAGE_VIA_BASECARD;
                     DataTransmit();
                 }
             }
         }
 
         #region Properties
-        public FlastStates FState
+        public FlashStates FState
         {
             get;
             set;

@@ -314,7 +314,7 @@ namespace Flasher_UserInterface.WorkFlowEngine
                     break;
                 case "20":
                     {
-                        if (subsystem_workflow.FState == FlastStates.FlasherIdle)
+                        if (subsystem_workflow.FState == FlashStates.FlasherIdle)
                         {
                             subsystem_enquiry_reply = e.Data;
                             channel.CloseConnection();
@@ -346,11 +346,11 @@ namespace Flasher_UserInterface.WorkFlowEngine
                 case "MX5CR8CLoopCard":
                 case "GOR8CLoopCard":
                     {
-                        if (subsystem_workflow.FState == FlastStates.MadeAndSentPacket ||
-                            subsystem_workflow.FState == FlastStates.MadeAndSentPacketline ||
-                            subsystem_workflow.FState == FlastStates.Send_Repeat_Packet ||
-                            subsystem_workflow.FState == FlastStates.SubSys_Read_Packet||
-                            subsystem_workflow.FState == FlastStates.SubSys_Read_RepeatPacket)
+                        if (subsystem_workflow.FState == FlashStates.MadeAndSentPacket ||
+                            subsystem_workflow.FState == FlashStates.MadeAndSentPacketline ||
+                            subsystem_workflow.FState == FlashStates.Send_Repeat_Packet ||
+                            subsystem_workflow.FState == FlashStates.SubSys_Read_Packet||
+                            subsystem_workflow.FState == FlashStates.SubSys_Read_RepeatPacket)
                         {
                             subsystem_workflow.TXCompleteHandler();
                         }

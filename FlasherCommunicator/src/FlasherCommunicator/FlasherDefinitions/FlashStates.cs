@@ -1,6 +1,6 @@
 namespace FlasherCommunicator.FlasherDefinitions
 {
-    public enum FlastStates
+    public enum FlashStates
     {
         FlasherIdle,
         flash_ENQUIRE_BASECARD_HAS_THIS_SUBSYSTEM,
