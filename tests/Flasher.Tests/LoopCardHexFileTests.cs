@@ -16,7 +16,7 @@ namespace Flasher.Tests
             Assert.Equal("hex_file_OPEN_OK", new ProcessLoopCardData().HexFileResult(file));
             var info = new ExtractLoopCardData().ReadHexFile();
 
-            Assert.Equal(TProcessor.R8C, (TProcessor)info[0]);
+            Assert.Equal(TProcessor.processor_R8C, (TProcessor)info[0]);
             Assert.Equal((uint)info[2], (uint)info[12]);
             Assert.Equal(0x66, (byte)info[8]);
             Assert.Equal(3, (int)info[11]);

@@ -23,8 +23,8 @@ namespace Flasher.Tests
 
         private static readonly FlashStates[] TxCompleteStates =
         {
-            FlashStates.MadeAndSentPacket, FlashStates.MadeAndSentPacketline, FlashStates.Send_Repeat_Packet,
-            FlashStates.SubSys_Read_Packet, FlashStates.SubSys_Read_RepeatPacket
+            FlashStates.flash_PROGRAM_PAGE, FlashStates.flash_ERASE_BLOCKS, FlashStates.flash_INITIALISATION_STAGE_1_15,
+            FlashStates.flash_INITIALISATION_STAGE, FlashStates.flash_WRITE_ID_CHECK
         };
 
         private readonly Queue<byte[]> transmits = new Queue<byte[]>();

@@ -75,7 +75,7 @@ namespace Flasher.Tests
             flow.ProgramBlock();
             Assert.Equal(TrxState.E_RX_WAIT_FOR_ACK, flow.TrxState);
             flow.ProgramBlock();
-            Assert.Equal(TrxState.Download, flow.TrxState);
+            Assert.Equal(TrxState.E_RX_CMD_SWAP_BANK, flow.TrxState);
         }
 
         [Fact]

@@ -21,11 +21,6 @@ namespace FlasherCommunicator.FlasherDefinitions
         flash_PROGRAM_PAGE,
         flash_PROGRAM_PAGE_STATUS,
         flash_PROGRAM_PAGE_READ_VERIFY,
-        flash_PROGRAM_PAGE_CHECKSUM,
-        SubSys_Read_Packet = flash_INITIALISATION_STAGE,
-        Send_Repeat_Packet = flash_INITIALISATION_STAGE_1_15,
-        SubSys_Read_RepeatPacket = flash_WRITE_ID_CHECK,
-        MadeAndSentPacketline = flash_ERASE_BLOCKS,
-        MadeAndSentPacket = flash_PROGRAM_PAGE
+        flash_PROGRAM_PAGE_CHECKSUM
     }
 }

@@ -8,8 +8,7 @@ namespace FlasherCommunicator.FlasherDefinitions
         E_HEX_IMG_INVALID,
         E_HEX_IMG_BOOTLOADER,
         E_HEX_IMG_APPLICATION,
-        E_HEX_IMG_COMBINED,
-        E_HEX_IMG_UNKNOWN = E_HEX_IMG_INVALID
+        E_HEX_IMG_COMBINED
     }
 
 }

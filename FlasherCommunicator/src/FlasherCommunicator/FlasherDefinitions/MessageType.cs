@@ -8,11 +8,7 @@ namespace FlasherCommunicator.FlasherDefinitions
         EMPTY_PANEL,
         CUSTOMER_ID_CHECK_ERROR,
         DEVELOPER_ID_CHECK_ERROR,
-        WRONG_CARD_FITTED,
-        PanelRemoval = EMPTY_PANEL,
-        CustomerIdMismatch = CUSTOMER_ID_CHECK_ERROR,
-        DevelopIdMismatch = DEVELOPER_ID_CHECK_ERROR,
-        LOOPCARDREMOVED = WRONG_CARD_FITTED
+        WRONG_CARD_FITTED
 
     }
 }

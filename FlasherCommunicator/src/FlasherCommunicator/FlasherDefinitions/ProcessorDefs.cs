@@ -9,8 +9,7 @@ namespace FlasherCommunicator.FlasherDefinitions
         processor_R8C,
         processor_M16C64,
         processor_M16C62P,
-        processor_ARM,
-        R8C = processor_R8C
+        processor_ARM
     };
 
 }

@@ -25,10 +25,6 @@ namespace FlasherCommunicator.FlasherDefinitions
 
         // Force command bank swap
         E_RX_FORCE_CMD_SWAP_BANK,
-        FwFlsBlk = E_RX_NEXT_PGM_BLOCK,
-        FwFlsHex = E_RX_WAIT_FOR_DATA,
-        Download = E_RX_CMD_SWAP_BANK,
-        KanaTest = E_RX_FORCE_CMD_SWAP_BANK,
         MaxWait,
         SndPrgSync
     };

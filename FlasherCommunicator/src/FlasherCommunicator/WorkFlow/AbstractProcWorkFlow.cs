@@ -87,7 +87,7 @@ namespace FlasherCommunicator.WorkFlow
 
         public virtual void FlashProgram()
         {
-            if (HexImageType.E_HEX_IMG_UNKNOWN != HexImageBuffer.Type)
+            if (HexImageType.E_HEX_IMG_INVALID != HexImageBuffer.Type)
             {
                 if (HexImageType.E_HEX_IMG_BOOTLOADER == HexImageBuffer.Type)
                 {
@@ -115,7 +115,7 @@ namespace FlasherCommunicator.WorkFlow
                     HexImageBuffer.Idx_end = (AddressConstants.BlLowAddress) - (AddressConstants.EndAddress);
                 }
 
-                if (HexImageType.E_HEX_IMG_UNKNOWN != HexImageBuffer.Type)
+                if (HexImageType.E_HEX_IMG_INVALID != HexImageBuffer.Type)
                 {
                     this.txBlockBuf.LastSec = false;
                     HexImageBuffer.Index = HexImageBuffer.Idx_Start;

@@ -107,9 +107,9 @@ namespace Flasher_UserInterface.ViewModels
             string button_text = string.Empty;
             switch (message_type)
             {
-                case MessageType.PanelRemoval:
-                case MessageType.CustomerIdMismatch:
-                case MessageType.LOOPCARDREMOVED:
+                case MessageType.EMPTY_PANEL:
+                case MessageType.CUSTOMER_ID_CHECK_ERROR:
+                case MessageType.WRONG_CARD_FITTED:
                     button_text = Application.Current.Resources["button_ok"].ToString();
                     break;
                 default:
@@ -124,7 +124,7 @@ namespace Flasher_UserInterface.ViewModels
             Visibility visibility;
             switch (message_type)
             {
-                case MessageType.DevelopIdMismatch:
+                case MessageType.DEVELOPER_ID_CHECK_ERROR:
                     visibility = Visibility.Visible;
                     break;
                 default:
@@ -137,16 +137,16 @@ namespace Flasher_UserInterface.ViewModels
         {
             switch(message_type)
             {
-                case MessageType.CustomerIdMismatch:
+                case MessageType.CUSTOMER_ID_CHECK_ERROR:
                     MessageTypeString = Application.Current.Resources["cust_id_error"].ToString();
                     break;
-                case MessageType.DevelopIdMismatch:
+                case MessageType.DEVELOPER_ID_CHECK_ERROR:
                     MessageTypeString = Application.Current.Resources["dvlpr_id_error"].ToString();
                     break;
-                case MessageType.PanelRemoval:
+                case MessageType.EMPTY_PANEL:
                     MessageTypeString = Application.Current.Resources["empty_panel"].ToString();
                     break;
-                case MessageType.LOOPCARDREMOVED:
+                case MessageType.WRONG_CARD_FITTED:
                     MessageTypeString = Application.Current.Resources["wrong_loop_fitted"].ToString();
                     break;
                 default:

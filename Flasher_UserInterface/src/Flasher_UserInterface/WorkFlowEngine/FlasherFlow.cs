@@ -199,7 +199,7 @@ namespace Flasher_UserInterface.WorkFlowEngine
                 case "GoMainProcessor":
                 case "MX5CMainProcessor":
                     {
-                        if (e.Data.Length > 1 && proc_workflow.FlashCMD.Id == 0x5 && proc_workflow.TrxState != TrxState.FwFlsBlk)
+                        if (e.Data.Length > 1 && proc_workflow.FlashCMD.Id == 0x5 && proc_workflow.TrxState != TrxState.E_RX_NEXT_PGM_BLOCK)
                         {
                             proc_workflow.DataReceiveHandler(e.Data, e.Data.Length);
                             if (proc_workflow.TransmitBuffer != null)
@@ -209,7 +209,7 @@ namespace Flasher_UserInterface.WorkFlowEngine
                             }
                         }
 
-                        if (proc_workflow.TrxState == TrxState.FwFlsBlk || proc_workflow.TrxState == TrxState.E_RX_CMD_FLSH_PRGM)
+                        if (proc_workflow.TrxState == TrxState.E_RX_NEXT_PGM_BLOCK || proc_workflow.TrxState == TrxState.E_RX_CMD_FLSH_PRGM)
                         {
                             Application.Current.Dispatcher.Invoke(() =>
                             {
@@ -226,7 +226,7 @@ namespace Flasher_UserInterface.WorkFlowEngine
                             }
                         }
 
-                        if ((e.Data.Length != 0 && e.Data[0] == 0x06) || proc_workflow.TrxState == TrxState.FwFlsHex)
+                        if ((e.Data.Length != 0 && e.Data[0] == 0x06) || proc_workflow.TrxState == TrxState.E_RX_WAIT_FOR_DATA)
                         {
                             proc_workflow.DataReceiveHandler(e.Data, e.Data.Length);
                             if (proc_workflow.TransmitBuffer != null)
@@ -237,7 +237,7 @@ namespace Flasher_UserInterface.WorkFlowEngine
                             }
                         }
 
-                        if (proc_workflow.TrxState == TrxState.Download || (e.Data.Length > 1 && proc_workflow.TrxState == TrxState.KanaTest))
+                        if (proc_workflow.TrxState == TrxState.E_RX_CMD_SWAP_BANK || (e.Data.Length > 1 && proc_workflow.TrxState == TrxState.E_RX_FORCE_CMD_SWAP_BANK))
                         {
                             proc_workflow.DataReceiveHandler(e.Data, e.Data.Length);
                             channel.IsFlashing = proc_workflow.IsFlashing;
@@ -346,11 +346,11 @@ namespace Flasher_UserInterface.WorkFlowEngine
                 case "MX5CR8CLoopCard":
                 case "GOR8CLoopCard":
                     {
-                        if (subsystem_workflow.FState == FlashStates.MadeAndSentPacket ||
-                            subsystem_workflow.FState == FlashStates.MadeAndSentPacketline ||
-                            subsystem_workflow.FState == FlashStates.Send_Repeat_Packet ||
-                            subsystem_workflow.FState == FlashStates.SubSys_Read_Packet||
-                            subsystem_workflow.FState == FlashStates.SubSys_Read_RepeatPacket)
+                        if (subsystem_workflow.FState == FlashStates.flash_PROGRAM_PAGE ||
+                            subsystem_workflow.FState == FlashStates.flash_ERASE_BLOCKS ||
+                            subsystem_workflow.FState == FlashStates.flash_INITIALISATION_STAGE_1_15 ||
+                            subsystem_workflow.FState == FlashStates.flash_INITIALISATION_STAGE||
+                            subsystem_workflow.FState == FlashStates.flash_WRITE_ID_CHECK)
                         {
                             subsystem_workflow.TXCompleteHandler();
                         }
@@ -532,7 +532,7 @@ namespace Flasher_UserInterface.WorkFlowEngine
                     break;
                 case 1199:
                     {
-                        if ((TProcessor)object_list[0] == TProcessor.R8C)
+                        if ((TProcessor)object_list[0] == TProcessor.processor_R8C)
                         {
                             {
                                 process_name = "MX5CR8CLoopCard";
