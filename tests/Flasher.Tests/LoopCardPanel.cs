@@ -61,7 +61,7 @@ namespace Flasher.Tests
                 }
                 if (reply != null)
                 {
-                    flow.RecieveMessage = BitConverter.ToString(reply).Replace("-", "");
+                    flow.ReceiveMessage = BitConverter.ToString(reply).Replace("-", "");
                     flow.FlasherEventHandler(reply.Length);
                 }
             }

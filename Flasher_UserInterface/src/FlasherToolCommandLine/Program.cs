@@ -23,7 +23,7 @@ namespace Flasher_UserInterface.ConsoleApp
         int retInt;
         bool ret_failure;
 
-        const string file_extention = ".hex";
+        const string file_extension = ".hex";
         private int previous_response = 0;
 
         public Program()
@@ -47,7 +47,7 @@ namespace Flasher_UserInterface.ConsoleApp
             if (args.Length != 0 && File.Exists(args[0].Trim()))
             {
                 file_path = args[0].Trim();
-                if (string.Equals(Path.GetExtension(file_path), file_extention))
+                if (string.Equals(Path.GetExtension(file_path), file_extension))
                 {
                     flasher_flow.FlasherDeviceResponse += NoDataResponse;
                     flasher_flow.FlasherProgressChanged += ProgressChanged;

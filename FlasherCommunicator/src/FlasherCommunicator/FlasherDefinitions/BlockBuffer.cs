@@ -5,7 +5,7 @@ namespace FlasherCommunicator.FlasherDefinitions
     /// </summary>
     public class BlockBuffer
     {
-        public uint Adress;
+        public uint Address;
         public uint Bytes;
         public uint Index;
         public bool LastSec;

@@ -7,6 +7,6 @@ namespace FlasherCommunicator.HexFileCheck
     {
         public int QtyDataBytes;
         public int AddField;
-        public int TyPeField;
+        public int TypeField;
     }
 }

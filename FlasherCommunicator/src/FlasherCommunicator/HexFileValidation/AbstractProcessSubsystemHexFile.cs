@@ -17,7 +17,7 @@ namespace FlasherCommunicator.HexFileValidation
         private const int data_rec = 0;
         private const int endof_filerec = 1;
         private const int ext_sega_adr = 2;
-        private const int ext_linaddr_red = 4;
+        private const int ext_linaddr_rec = 4;
         public TProcessor processor;
         private byte[] hex_buf = new byte[FlasherGlobalDefinitions.FlashSize];
         #endregion
@@ -75,7 +75,7 @@ namespace FlasherCommunicator.HexFileValidation
                     str_list = File.ReadAllLines(fileName).ToList();
                 }
 
-                ClearFlashMemeory();
+                ClearFlashMemory();
                 extended_address = 0;
                 for (int i = 0; i < str_list.Count; i++)
                 {
@@ -88,14 +88,14 @@ namespace FlasherCommunicator.HexFileValidation
                     }
                     hex_record.QtyDataBytes = ValidateHexFile.HexStrToInt(fileName.Substring(1, 2));
                     hex_record.AddField = ValidateHexFile.HexStrToInt(fileName.Substring(3, 4));
-                    hex_record.TyPeField = ValidateHexFile.HexStrToInt(fileName.Substring(7, 2));
+                    hex_record.TypeField = ValidateHexFile.HexStrToInt(fileName.Substring(7, 2));
                     if (fileName.Length != (min_hexrec + (hex_record.QtyDataBytes * 2)))
                     {
                         str_list.Clear();
                         FileInformation.OpenResult = HexFileCode.hex_file_INVALID_IDENTIFIER;
                         return;
                     };
-                    switch (hex_record.TyPeField)
+                    switch (hex_record.TypeField)
                     {
                         case data_rec:
                             q = extended_address + hex_record.AddField;
@@ -119,7 +119,7 @@ namespace FlasherCommunicator.HexFileValidation
                         case endof_filerec:
                             FileInformation.Eof_found = true;
                             break;
-                        case ext_linaddr_red:
+                        case ext_linaddr_rec:
                             extended_address = (65536 * ValidateHexFile.HexStrToInt(fileName.Substring((10 ) - 1, hex_record.QtyDataBytes * 2)));
                             if (extended_address > 0x0F0000)
                             {
@@ -155,7 +155,7 @@ namespace FlasherCommunicator.HexFileValidation
         /// <summary>
         /// Clean Flash memory
         /// </summary>
-        public virtual void ClearFlashMemeory()
+        public virtual void ClearFlashMemory()
         {
             for (int index = 0; index < FlasherGlobalDefinitions.maximumMemBufferSize; index++)
             { 

@@ -12,7 +12,7 @@ namespace FlasherCommunicator.Interface
 
         int Progress { get; set; }
         int NoResponse { get; set; }
-        string RecieveMessage { get; set; }
+        string ReceiveMessage { get; set; }
 
         FlashStates FState { get; set; }
 
@@ -24,7 +24,7 @@ namespace FlasherCommunicator.Interface
 
         void TXCompleteHandler();
 
-        void MakeandSendPacket(string data);
+        void MakeAndSendPacket(string data);
 
         event EventHandler<Enum> MessageBoxResponse;
     }

@@ -12,7 +12,7 @@ namespace FlasherCommunicator.WorkFlow
     public abstract class AbstractProcWorkFlow : IProcWorkFlow
     {
         private string sMsg = string.Empty;
-        private FlashCMD flashCMd;
+        private FlashCMD flashCmd;
         private FlasherDefinitions.TrxState trxState;
         private BlockBuffer txBlockBuf;
         private BlockBuffer rxBlockBuf;
@@ -31,7 +31,7 @@ namespace FlasherCommunicator.WorkFlow
 
         public AbstractProcWorkFlow()
         {
-            this.flashCMd = new FlashCMD();
+            this.flashCmd = new FlashCMD();
             this.txBlockBuf = new BlockBuffer();
             this.rxBlockBuf = new BlockBuffer();
             this.rxFrame = new XModemFrame();
@@ -40,7 +40,7 @@ namespace FlasherCommunicator.WorkFlow
         }
         public virtual FlashCMD FlashCMD
         {
-            get { return this.flashCMd; }
+            get { return this.flashCmd; }
         }
 
         public virtual TrxState TrxState
@@ -140,7 +140,7 @@ namespace FlasherCommunicator.WorkFlow
         }
         public virtual void ProgramBlock()
         {
-            this.txBlockBuf.Adress = 0;
+            this.txBlockBuf.Address = 0;
             this.txBlockBuf.Bytes = 0;
             this.txBlockBuf.Index = 0;
            
@@ -168,10 +168,10 @@ namespace FlasherCommunicator.WorkFlow
             if (!isEmptyBlock)
             {
                 this.txBlockBuf.buffer = SrcArray;
-                this.txBlockBuf.Adress = AddressConstants.EndAddress + HexImageBuffer.Index;
+                this.txBlockBuf.Address = AddressConstants.EndAddress + HexImageBuffer.Index;
                 this.txBlockBuf.Bytes = MemLimit.DEFAULT_BLOCK_BUF_BYTES;
 
-                this.BuildFlashCMDProg((uint)FlashCommand.PROG_CMD_0x01, (uint)this.txBlockBuf.Adress, (uint)this.txBlockBuf.Bytes);
+                this.BuildFlashCMDProg((uint)FlashCommand.PROG_CMD_0x01, (uint)this.txBlockBuf.Address, (uint)this.txBlockBuf.Bytes);
 
                 this.SendFlashCMD();
                 HexImageBuffer.Index += MemLimit.DEFAULT_BLOCK_BUF_BYTES;
@@ -212,7 +212,7 @@ namespace FlasherCommunicator.WorkFlow
                         this.transmitBuffer = txFrame.Buffer;//Resend the same data
                         return;
                     }
-                    switch (this.flashCMd.Id)
+                    switch (this.flashCmd.Id)
                     {
                         case (uint)FlashCommand.PROG_CMD_0x01:
                             if (0 == this.txBlockBuf.Bytes)
@@ -221,13 +221,13 @@ namespace FlasherCommunicator.WorkFlow
                             }
                             if (this.txBlockBuf.Index >= this.txBlockBuf.Bytes)
                             {
-                                this.rxBlockBuf.Adress = this.txBlockBuf.Adress;
+                                this.rxBlockBuf.Address = this.txBlockBuf.Address;
                                 this.rxBlockBuf.Bytes = this.txBlockBuf.Bytes;
                                 this.rxBlockBuf.LastSec = this.txBlockBuf.LastSec;
                                 this.rxBlockBuf.buffer = new byte[this.txBlockBuf.Bytes];
 
                                 this.rxBlockBuf.Index = (uint)0;
-                                this.BuildFlashCMDProg((uint)FlashCommand.READ_CMD_0x02, this.rxBlockBuf.Adress, this.rxBlockBuf.Bytes);
+                                this.BuildFlashCMDProg((uint)FlashCommand.READ_CMD_0x02, this.rxBlockBuf.Address, this.rxBlockBuf.Bytes);
                                 this.SendFlashCMD();
                                 this.FlashProgress = this.FlashProgress + 1;
                                 return;
@@ -281,7 +281,7 @@ namespace FlasherCommunicator.WorkFlow
                     break;
 
                 case TrxState.E_RX_WAIT_FOR_DATA:
-                    switch (this.flashCMd.Id)
+                    switch (this.flashCmd.Id)
                     {
                         case (uint)FlashCommand.READ_CMD_0x02:
                             if (true == this.XmodemRxFrame(buffer, numOfBytes))
@@ -423,7 +423,7 @@ namespace FlasherCommunicator.WorkFlow
                             break;
                         case (int)BankSwapApplicationErrorCode.PI_APP_ERR_ID_MISMATCH:
                            
-                            this.CheckIfForceBankSwapCabBeAppliedForIDMismatch();                            
+                            this.CheckIfForceBankSwapCanBeAppliedForIDMismatch();                            
                             break;
 
                         default:
@@ -433,7 +433,7 @@ namespace FlasherCommunicator.WorkFlow
             }
         }
 
-        private void CheckIfForceBankSwapCabBeAppliedForIDMismatch()
+        private void CheckIfForceBankSwapCanBeAppliedForIDMismatch()
         {
             if (!Application.Current.Dispatcher.CheckAccess())
             {
@@ -516,16 +516,16 @@ namespace FlasherCommunicator.WorkFlow
             try
             {
                 Param1 -= (uint)AddressConstants.EndLowAddress;
-                this.flashCMd.Id = cmdId;
-                this.flashCMd.Buffer[0] = cmdId;
-                this.flashCMd.Buffer[4] = ((Param1 & 0x000000FF));
-                this.flashCMd.Buffer[3] = ((Param1 & 0x0000FF00) >> 8);
-                this.flashCMd.Buffer[2] = ((Param1 & 0x00FF0000) >> 16);
-                this.flashCMd.Buffer[1] = ((Param1 & 0xFF000000) >> 24);
-                this.flashCMd.Buffer[8] = ((Param2 & 0x000000FF));
-                this.flashCMd.Buffer[7] = ((Param2 & 0x0000FF00) >> 8);
-                this.flashCMd.Buffer[6] = ((Param2 & 0x00FF0000) >> 16);
-                this.flashCMd.Buffer[5] = ((Param2 & 0xFF000000) >> 24);
+                this.flashCmd.Id = cmdId;
+                this.flashCmd.Buffer[0] = cmdId;
+                this.flashCmd.Buffer[4] = ((Param1 & 0x000000FF));
+                this.flashCmd.Buffer[3] = ((Param1 & 0x0000FF00) >> 8);
+                this.flashCmd.Buffer[2] = ((Param1 & 0x00FF0000) >> 16);
+                this.flashCmd.Buffer[1] = ((Param1 & 0xFF000000) >> 24);
+                this.flashCmd.Buffer[8] = ((Param2 & 0x000000FF));
+                this.flashCmd.Buffer[7] = ((Param2 & 0x0000FF00) >> 8);
+                this.flashCmd.Buffer[6] = ((Param2 & 0x00FF0000) >> 16);
+                this.flashCmd.Buffer[5] = ((Param2 & 0xFF000000) >> 24);
             }
             catch (Exception ex)
             {               
@@ -533,17 +533,17 @@ namespace FlasherCommunicator.WorkFlow
         }
         public virtual void BuildFlashCMD(uint cmdId, uint Param1, uint Param2)
         {
-            this.flashCMd.Id = cmdId;
-            this.flashCMd.Buffer[0] = cmdId;
-            this.flashCMd.Buffer[1] = Param1;
-            this.flashCMd.Buffer[2] = Param2;
+            this.flashCmd.Id = cmdId;
+            this.flashCmd.Buffer[0] = cmdId;
+            this.flashCmd.Buffer[1] = Param1;
+            this.flashCmd.Buffer[2] = Param2;
         }
         public virtual void SendFlashCMD()
         {
             byte[] data = new byte[16];
             this.rxFrame.Counter = 0;
             this.txFrame.Counter = 0;
-            data = this.ConvertToByteArray(this.flashCMd.Buffer, data, 0);
+            data = this.ConvertToByteArray(this.flashCmd.Buffer, data, 0);
             this.XmodemTxFrame(data, 16);
             this.trxState = TrxState.E_RX_WAIT_FOR_ACK;
           

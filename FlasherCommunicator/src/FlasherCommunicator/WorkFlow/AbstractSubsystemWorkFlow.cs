@@ -30,13 +30,13 @@ namespace FlasherCommunicator.WorkFlow
 
         AbstractLogger abstractLogger = new FactoryLogger();
 
-        private const int not_in_commision_error = 101;
+        private const int not_in_commission_error = 101;
         private ILogger fileLogger;
         private IDeviceCommunicator devType;
         private ProcessLoopCardData file_validation = new ProcessLoopCardData();
         private FlashAction faction;
         private string frx_msg;
-        private string recievedMessage = string.Empty;
+        private string receivedMessage = string.Empty;
         private string rec_msgcheck = string.Empty;
         private readonly byte[] chip_guardata = new byte[256];
         private readonly byte[] ftx_pagesent = new byte[256];
@@ -54,7 +54,7 @@ namespace FlasherCommunicator.WorkFlow
         private string frx_buff = string.Empty;
         private TRxStates frx_states;
         private int pCount;
-        private int FpageSEnt;
+        private int FPageSent;
 
         private int progress;
         private int no_response;
@@ -126,7 +126,7 @@ namespace FlasherCommunicator.WorkFlow
             try
             {
                 loop_driver_index = (byte)(loopCardNumber + 3);
-                FpageSEnt = 0;
+                FPageSent = 0;
                 bool executeCMND = false;
 
                 if (FlasherGlobalDefinitions.ProgramMethods == TProgramMethods.program_INDIRECT_INTEGRATED_SUB_SYSTEM)
@@ -182,7 +182,7 @@ namespace FlasherCommunicator.WorkFlow
             {
                 case FlashStates.flash_ENQUIRE_BASECARD_HAS_THIS_SUBSYSTEM:
                     byte SendAddress = 0x14;
-                    MakeandSendPacket(SendAddress.ToString("X") + FlasherGlobalDefinitions.Code.ToString("X"));
+                    MakeAndSendPacket(SendAddress.ToString("X") + FlasherGlobalDefinitions.Code.ToString("X"));
                     Thread.Sleep(2000);
                     break;
                 case FlashStates.flash_INITIALISATION_STAGE_VIA_BASECARD:
@@ -248,7 +248,7 @@ namespace FlasherCommunicator.WorkFlow
                     SendFlashMessage(data = CommandFramer.CMND_PROGRAM_PAGE_STATUS(), 2, 0);
                     break;
                 case FlashStates.flash_PROGRAM_PAGE_READ_VERIFY:
-                    TxProgramDataVerfiy(first_pageaddrs);
+                    TxProgramDataVerify(first_pageaddrs);
                     break;
                 case FlashStates.flash_PROGRAM_PAGE_CHECKSUM:
                     byte tCheckSumByte = 0xFD;
@@ -289,10 +289,10 @@ namespace FlasherCommunicator.WorkFlow
                     this.DataTransmit();
                     break;
                 case FlashStates.flash_PROGRAM_PAGE:
-                    this.FpageSEnt++;
+                    this.FPageSent++;
                     this.FState = FlashStates.flash_PROGRAM_PAGE_STATUS;
                     this.DataTransmit();
-                    this.Progress = FpageSEnt;
+                    this.Progress = FPageSent;
                     if (Utils.IsLogEnabled)
                     {
                         this.fileLogger.RecordLog(LogLevel.Info, "Packet Count: " + Progress.ToString(), file_name);
@@ -342,9 +342,9 @@ namespace FlasherCommunicator.WorkFlow
 
                         for (tCount = 0; tCount < dCount; tCount++)
                         {
-                            if (RecieveMessage != null)
+                            if (ReceiveMessage != null)
                             {
-                                rxbytedata = Utils.StringToByteArray(RecieveMessage);
+                                rxbytedata = Utils.StringToByteArray(ReceiveMessage);
                                 if ((FlasherGlobalDefinitions.FRxMes.Length < FlasherGlobalDefinitions.FQtyBytesExpected) && (FlasherGlobalDefinitions.FRxMes.Length < len_two_five_six))
                                 {
                                     if ((FlasherGlobalDefinitions.FRxcount < len_two_five_six) && (rxbytedata.Length > FlasherGlobalDefinitions.FRxcount))
@@ -359,7 +359,7 @@ namespace FlasherCommunicator.WorkFlow
                         }
                     }
 
-                    if (this.RecieveMessage == "8004" && this.FState == FlashStates.flash_CHECK_ID_STATUS)
+                    if (this.ReceiveMessage == "8004" && this.FState == FlashStates.flash_CHECK_ID_STATUS)
                     {
                         NoResponse = 2;
                         this.MessageBoxResponseForFlash(MessageType.CUSTOMER_ID_CHECK_ERROR);
@@ -381,7 +381,7 @@ namespace FlasherCommunicator.WorkFlow
                                     }
                                     else if (rxbytedata != null && rxbytedata[0] == 0x16)
                                     {
-                                        Progress = not_in_commision_error;
+                                        Progress = not_in_commission_error;
                                     }
                                     
                                     if (bRxOK)
@@ -631,10 +631,10 @@ namespace FlasherCommunicator.WorkFlow
         }
 
         /// <summary>
-        /// Txes the data program verfiy.
+        /// Txes the data program verify.
         /// </summary>
         /// <param name="fAddrs">The f addrs.</param>
-        private void TxProgramDataVerfiy(int fAddrs)
+        private void TxProgramDataVerify(int fAddrs)
         {
             int qrt = fAddrs / len_two_five_six;
             int qwt = qrt % len_two_five_six;
@@ -705,20 +705,20 @@ namespace FlasherCommunicator.WorkFlow
         /// <summary>
         /// Makes the packet.
         /// </summary>
-        /// <param name="PakedId">The paked_id.</param>
+        /// <param name="packet_id">The packet_id.</param>
         /// <param name="dest">The dest.</param>
         /// <param name="data">The data.</param>       
-        private byte[] MakePacket(byte PakedId, int dest, string data)
+        private byte[] MakePacket(byte packet_id, int dest, string data)
         {
-            return FormPacket(PakedId, 0, dest, data);
+            return FormPacket(packet_id, 0, dest, data);
             
         }
 
         /// <summary>
-        /// Makes the andand send packet.
+        /// Makes and sends the packet.
         /// </summary>
         /// <param name="data">The data.</param>
-        public void MakeandSendPacket(string data)
+        public void MakeAndSendPacket(string data)
         {
            byte[] outputByte = this.MakePacket(50, 1, data);
            FlasherGlobalDefinitions.FQtyBytesExpected = 31;
@@ -731,7 +731,7 @@ namespace FlasherCommunicator.WorkFlow
         /// <param name="count">The count.</param>
         private void ProcessBaseCardData(int count)
         {
-            frx_input = RecieveMessage;
+            frx_input = ReceiveMessage;
             if (!string.IsNullOrEmpty(frx_input))
             {
                 frx_buff += frx_input;
@@ -911,15 +911,15 @@ namespace FlasherCommunicator.WorkFlow
             get;
             set;
         }
-        public string RecieveMessage
+        public string ReceiveMessage
         {
             get
             {
-                return recievedMessage;
+                return receivedMessage;
             }
             set
             {
-                this.recievedMessage = value;
+                this.receivedMessage = value;
             }
         }
 

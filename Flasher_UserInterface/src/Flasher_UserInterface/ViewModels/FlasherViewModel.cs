@@ -72,7 +72,7 @@ namespace Flasher_UserInterface.ViewModels
         List<string> timeList = new List<string>();
         private FlasherFlow flasherFlow;
         int dataProgress = 0;
-        int previousResonse = 0;
+        int previousResponse = 0;
         BackgroundWorker worker;
         IEventAggregator event_aggregator;
         string process_name = string.Empty;
@@ -284,7 +284,7 @@ namespace Flasher_UserInterface.ViewModels
             FlasherModel.ConnectionStatus = "";
             FlasherModel.IsAboutView = false;
             highLightButton("Back");
-            previousResonse = 0;
+            previousResponse = 0;
             FlasherModel.BackPathFill = new BrushConverter().ConvertFromString("#20FFFFFF") as SolidColorBrush;
             FlasherModel.BackPathFill.Freeze();
             flasherFlow.FlasherDeviceResponse -= DataResponse;
@@ -873,12 +873,12 @@ namespace Flasher_UserInterface.ViewModels
         {
             try
             {
-                if (previousResonse != 0)
+                if (previousResponse != 0)
                     return;
 
                 //Get response
                 int res = flasherFlow.NoResponse;
-                previousResonse = res;
+                previousResponse = res;
                 flasherFlow.ResetConnection();
                 FlasherModel.IsBackEnabled = true;
                 FlasherModel.BackPathFill = Brushes.White;
@@ -914,7 +914,7 @@ namespace Flasher_UserInterface.ViewModels
                         UpdateUIStatusOnError("no_response_status");
                         break;
                     default:
-                        //Resonse ok
+                        //Response ok
                         break;
                 }
             }

@@ -95,7 +95,7 @@ namespace Flasher_UserInterface.ViewModels
         {
             msgbox_event_aggregator = ViewModelsEvent.EventInstance.EventAggregator;
             ContinueProgramming = new RelayCommand(AllowFlashing);
-            CancelProgramming = new RelayCommand(FailFlahing);
+            CancelProgramming = new RelayCommand(FailFlashing);
             DisplayRelevantMessage(message_type);
             ButtonYesText = Application.Current.Resources["button_yes"].ToString();         
             MessageBoxHeader = Application.Current.Resources["message_box_header"].ToString();
@@ -154,7 +154,7 @@ namespace Flasher_UserInterface.ViewModels
                     break;
             }
         }
-        private void FailFlahing(object obj)
+        private void FailFlashing(object obj)
         {
             MessageBoxResponse = false;
             CloseWindow();

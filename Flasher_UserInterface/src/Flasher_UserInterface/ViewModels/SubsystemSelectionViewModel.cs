@@ -106,7 +106,7 @@ namespace Flasher_UserInterface.ViewModels
         {
             loopcard_selection_event_aggregator = ViewModelsEvent.EventInstance.EventAggregator;
             ContinueProgramming = new RelayCommand(AllowFlashing);
-            CancelProgramming = new RelayCommand(FailFlahing);
+            CancelProgramming = new RelayCommand(FailFlashing);
             ButtonOkText = Application.Current.Resources["button_ok"].ToString();     
             ButtonCancelText = Application.Current.Resources["button_cancel"].ToString();
             MessageBoxHeader = Application.Current.Resources["message_box_header"].ToString();
@@ -123,7 +123,7 @@ namespace Flasher_UserInterface.ViewModels
             selected_index = 0;
         }
 
-        private void FailFlahing(object obj)
+        private void FailFlashing(object obj)
         {
             LoopCardSelectionResponse = -1;
             CloseWindow();

@@ -32,7 +32,7 @@ namespace Flasher_UserInterface.WorkFlowEngine
 
         private static string hex_result = string.Empty;
 
-        private AbstractFlasherCommunicator device_commnunicator;
+        private AbstractFlasherCommunicator device_communicator;
 
         private int no_response;
 
@@ -44,7 +44,7 @@ namespace Flasher_UserInterface.WorkFlowEngine
 
         private IDeviceCommunicator channel;
 
-        private IProcessSubsystemHexFile process_susystem_hexfile;
+        private IProcessSubsystemHexFile process_subsystem_hexfile;
 
         private ISubsystemHexFileInfo loop_hex_fileinfo;
 
@@ -171,11 +171,11 @@ namespace Flasher_UserInterface.WorkFlowEngine
         {
             try
             {
-                if(device_commnunicator == null)
+                if(device_communicator == null)
                 {
-                    device_commnunicator = new FactoryDeviceCommunicator();
+                    device_communicator = new FactoryDeviceCommunicator();
                 }
-                channel = device_commnunicator.GetDeviceType("COM3", DeviceTypes.Serial);
+                channel = device_communicator.GetDeviceType("COM3", DeviceTypes.Serial);
 
                 if (channel != null)
                 {
@@ -265,11 +265,11 @@ namespace Flasher_UserInterface.WorkFlowEngine
                 case "GOR8CLoopCard":
                     {
                         data_rx_count = 0;
-                        subsystem_workflow.RecieveMessage = String.Empty;
+                        subsystem_workflow.ReceiveMessage = String.Empty;
                         data_rx_count = e.Data.Length;
-                        subsystem_workflow.RecieveMessage = BitConverter.ToString(e.Data).Replace("-", "");
+                        subsystem_workflow.ReceiveMessage = BitConverter.ToString(e.Data).Replace("-", "");
                         check_packetcount = data_rx_count;
-                        if(subsystem_workflow.RecieveMessage == "8004"){
+                        if(subsystem_workflow.ReceiveMessage == "8004"){
                            Thread.Sleep(500);
                         }
                         Application.Current.Dispatcher.Invoke(() =>
@@ -284,24 +284,24 @@ namespace Flasher_UserInterface.WorkFlowEngine
                         {
                             if (log_msg != string.Empty)
                             {
-                                subsystem_workflow.RecieveMessage = log_msg;
+                                subsystem_workflow.ReceiveMessage = log_msg;
                             }
                             subsystem_workflow.FlasherEventHandler(data_rx_count);
-                            rec_msgcheck = subsystem_workflow.RecieveMessage;
+                            rec_msgcheck = subsystem_workflow.ReceiveMessage;
                             rec_loopcount = 0;
                             check_packetcount = 0;
                             log_msg = string.Empty;
-                            subsystem_workflow.RecieveMessage = string.Empty;
+                            subsystem_workflow.ReceiveMessage = string.Empty;
                             lock_count = 0;
                         }
                         else
                         {                         
                             check_packetcount = data_rx_count;
                             lock_count = lock_count + check_packetcount;
-                            log_msg = log_msg + subsystem_workflow.RecieveMessage;                         
+                            log_msg = log_msg + subsystem_workflow.ReceiveMessage;                         
                             if (log_msg != string.Empty && lock_count == FlasherGlobalDefinitions.FQtyBytesExpected || FlasherGlobalDefinitions.FQtyBytesExpected == 0)
                             {
-                                subsystem_workflow.RecieveMessage = log_msg;                              
+                                subsystem_workflow.ReceiveMessage = log_msg;                              
                                 subsystem_workflow.FlasherEventHandler(lock_count);
                                 log_msg = string.Empty;
                                 lock_count = 0;
@@ -396,11 +396,11 @@ namespace Flasher_UserInterface.WorkFlowEngine
         {
             try
             {
-                if (process_susystem_hexfile == null)
+                if (process_subsystem_hexfile == null)
                 {
-                    process_susystem_hexfile = new ProcessLoopCardData();
+                    process_subsystem_hexfile = new ProcessLoopCardData();
                 }
-                hex_result = process_susystem_hexfile.HexFileResult(filePath);
+                hex_result = process_subsystem_hexfile.HexFileResult(filePath);
 
                 if (hex_result != "hex_file_OPEN_OK")
                 {
@@ -427,7 +427,7 @@ namespace Flasher_UserInterface.WorkFlowEngine
                         {
                             if (subsystem_enquiry_reply != null)
                             {
-                                ExtractSubStsyemProcessName();
+                                ExtractSubsystemProcessName();
                                 uint loop = (uint)object_list[2];
                                 uint real = (uint)object_list[12];
                                 if (loop != real)
@@ -470,7 +470,7 @@ namespace Flasher_UserInterface.WorkFlowEngine
                     Thread.Sleep(500);
                     subsystem_workflow.InitialiseDeviceCommunicator(channel);
                     subsystem_enquiry_reply = null;
-                    subsystem_workflow.MakeandSendPacket(((byte)20).ToString("X") + ((byte)object_list[8]).ToString("X"));
+                    subsystem_workflow.MakeAndSendPacket(((byte)20).ToString("X") + ((byte)object_list[8]).ToString("X"));
 
                     if (!manual_reset_event.WaitOne(10 * 1000))
                     {
@@ -519,7 +519,7 @@ namespace Flasher_UserInterface.WorkFlowEngine
             }
         }//ExtractProcessorName
 
-        private void ExtractSubStsyemProcessName()
+        private void ExtractSubsystemProcessName()
         {
             int base_cardnumber = GetBaseCardNumber();
 
@@ -548,7 +548,7 @@ namespace Flasher_UserInterface.WorkFlowEngine
                     process_name = null;
                     break;
             }
-        }//ExtractSubStsyemProcessName
+        }//ExtractSubsystemProcessName
 
         private int GetBaseCardNumber()
         {
@@ -748,7 +748,7 @@ namespace Flasher_UserInterface.WorkFlowEngine
                         {
                             NoResponse = subsystem_workflow.NoResponse;
                         }
-                        process_susystem_hexfile = null;                    
+                        process_subsystem_hexfile = null;                    
                         loop_hex_fileinfo = null;
                     }//LoopCard
                     break;
