@@ -94,7 +94,7 @@ namespace FlasherCommunicator.HexFileValidation
                         importHexFileLineCount++;
                         pIndex = 0;
                         ptrBuf[pIndex] = hexBuf[pIndex];
-                        MemCopy(hexBuf, '\0', 256);
+                        MemSet(hexBuf, '\0', 256);
                         importHexFileStep = 1;
 
                         importHexfileLoopCtr = 2;
@@ -319,7 +319,7 @@ namespace FlasherCommunicator.HexFileValidation
             }
             else return (byte)ReturnType.import_hexfile_WORKING;
         }
-        private void MemCopy(Byte[] array, char byt, Int32 length)
+        private void MemSet(Byte[] array, char byt, Int32 length)
         {
             for (int i = 0; i < length; i++)
             {

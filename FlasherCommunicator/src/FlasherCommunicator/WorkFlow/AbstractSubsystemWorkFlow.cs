@@ -32,7 +32,7 @@ namespace FlasherCommunicator.WorkFlow
 
         private const int not_in_commission_error = 101;
         private ILogger fileLogger;
-        private IDeviceCommunicator devType;
+        private IDeviceCommunicator deviceCommunicator;
         private ProcessLoopCardData file_validation = new ProcessLoopCardData();
         private FlashAction faction;
         private string frx_msg;
@@ -114,7 +114,7 @@ namespace FlasherCommunicator.WorkFlow
         /// <param name="device_communicator">The device_communicator.</param>
         public void InitialiseDeviceCommunicator(IDeviceCommunicator device_communicator)
         {
-            devType = device_communicator;
+            deviceCommunicator = device_communicator;
         }
 
         /// <summary>
@@ -607,26 +607,26 @@ namespace FlasherCommunicator.WorkFlow
         /// <param name="fAddrs">The f addrs.</param>
         private void TxProgramData(int fAddrs)
         {
-            int qrt = fAddrs / len_two_five_six;
-            int qwt = qrt % len_two_five_six;
-            int qrt3 = qrt / len_two_five_six;
-            string tSendAddresses = ((byte)0x41).ToString("X") + qwt.ToString("X2") + qrt3.ToString("X2");
+            int page = fAddrs / len_two_five_six;
+            int addressMiddle = page % len_two_five_six;
+            int addressHigh = page / len_two_five_six;
+            string tSendAddresses = ((byte)0x41).ToString("X") + addressMiddle.ToString("X2") + addressHigh.ToString("X2");
             crc_checksum = 0;
             int i;
             string str;
-            string sQttxpergro;
+            string sPageData;
             byte[] bSendAddress = Utils.StringToByteArray(tSendAddresses);
             TransmitBytes(bSendAddress);
-            sQttxpergro = string.Empty;
+            sPageData = string.Empty;
             for (i = 0; i <= len_Two_Five_Five; i++)
             {
                 ftx_pagesent[i] = FlasherGlobalDefinitions.FlashArray[fAddrs + i];
                 str = FlasherGlobalDefinitions.FlashArray[fAddrs + i].ToString("X2");
                 byte[] j = Utils.StringToByteArray(str);
                 CrcMethod.CrcInputByte(ref crc_checksum, j[0]);
-                sQttxpergro = sQttxpergro + str;
+                sPageData = sPageData + str;
             }
-            byte[] tPacketSentData = Utils.StringToByteArray(sQttxpergro);
+            byte[] tPacketSentData = Utils.StringToByteArray(sPageData);
             TransmitBytes(tPacketSentData);
         }
 
@@ -636,10 +636,10 @@ namespace FlasherCommunicator.WorkFlow
         /// <param name="fAddrs">The f addrs.</param>
         private void TxProgramDataVerify(int fAddrs)
         {
-            int qrt = fAddrs / len_two_five_six;
-            int qwt = qrt % len_two_five_six;
-            int qrt3 = qrt / len_two_five_six;
-            string tSendAddresses = ((byte)0xFF).ToString("X") + qwt.ToString("X2") + qrt3.ToString("X2");
+            int page = fAddrs / len_two_five_six;
+            int addressMiddle = page % len_two_five_six;
+            int addressHigh = page / len_two_five_six;
+            string tSendAddresses = ((byte)0xFF).ToString("X") + addressMiddle.ToString("X2") + addressHigh.ToString("X2");
             byte[] bSendAddress = Utils.StringToByteArray(tSendAddresses);
             SendFlashMessage(bSendAddress, len_two_five_six, 100);
         }
@@ -667,7 +667,7 @@ namespace FlasherCommunicator.WorkFlow
         /// <param name="bytes">The bytes.</param>
         private void TransmitBytes(byte[] bytes)
         {
-            devType.Transmit(bytes);
+            deviceCommunicator.Transmit(bytes);
         }
 
         /// <summary>

@@ -68,7 +68,7 @@ namespace Flasher_UserInterface.ViewModels
         /// Method to assign the User Manual command with their respective action method
         /// </summary>
         public RelayCommand ManualCommand { set; get; }
-        List<string> fileList1 = new List<string>();
+        List<string> fileList = new List<string>();
         List<string> timeList = new List<string>();
         private FlasherFlow flasherFlow;
         int dataProgress = 0;
@@ -198,7 +198,7 @@ namespace Flasher_UserInterface.ViewModels
             return availability;
         }
 
-        private void ProgressChanged1(object sender, ProgressChangedEventArgs e)
+        private void WorkerProgressChanged(object sender, ProgressChangedEventArgs e)
         {
             FlasherModel.ProgressBarValue = e.ProgressPercentage;
         }
@@ -331,19 +331,19 @@ namespace Flasher_UserInterface.ViewModels
                     UpdateRecentHex();
                     FlasherModel.IsVisibleConBar = Visibility.Hidden;
                     FlasherModel.IsVisibleShowFiles = Visibility.Visible;
-                    if (fileList1.Count > 0)
+                    if (fileList.Count > 0)
                     {
-                        if (fileList1[0] != "")
+                        if (fileList[0] != "")
                         {
-                            HexFileInfo.Add(new HexFileModel { HexFile = Path.GetFileName(fileList1[0]), HexPathName = fileList1[0], Time = timeList[0] });
+                            HexFileInfo.Add(new HexFileModel { HexFile = Path.GetFileName(fileList[0]), HexPathName = fileList[0], Time = timeList[0] });
                         }
-                        if (fileList1[1] != "")
+                        if (fileList[1] != "")
                         {
-                            HexFileInfo.Add(new HexFileModel { HexFile = Path.GetFileName(fileList1[1]), HexPathName = fileList1[1], Time = timeList[1] });
+                            HexFileInfo.Add(new HexFileModel { HexFile = Path.GetFileName(fileList[1]), HexPathName = fileList[1], Time = timeList[1] });
                         }
-                        if (fileList1[2] != "")
+                        if (fileList[2] != "")
                         {
-                            HexFileInfo.Add(new HexFileModel { HexFile = Path.GetFileName(fileList1[2]), HexPathName = fileList1[2], Time = timeList[2] });
+                            HexFileInfo.Add(new HexFileModel { HexFile = Path.GetFileName(fileList[2]), HexPathName = fileList[2], Time = timeList[2] });
                         }
                     }
                 }
@@ -359,7 +359,7 @@ namespace Flasher_UserInterface.ViewModels
         /// </summary>
         private void UpdateRecentHex()
         {
-            fileList1.Clear();
+            fileList.Clear();
             timeList.Clear();
             HexFileInfo.Clear();
             HexFileIni ini = new HexFileIni(basePath);
@@ -368,9 +368,9 @@ namespace Flasher_UserInterface.ViewModels
                 string Path1 = ini.Read("1");
                 string Path2 = ini.Read("2");
                 string Path3 = ini.Read("3");
-                fileList1.Add(Path1);
-                fileList1.Add(Path2);
-                fileList1.Add(Path3);
+                fileList.Add(Path1);
+                fileList.Add(Path2);
+                fileList.Add(Path3);
                 UpdateHexGrid();
             }
         }
@@ -383,9 +383,9 @@ namespace Flasher_UserInterface.ViewModels
         {
             for (int i = 0; i <= 2; i++)
             {
-                if (fileList1[i] != "")
+                if (fileList[i] != "")
                 {
-                    FileInfo file = new FileInfo(fileList1[i]);
+                    FileInfo file = new FileInfo(fileList[i]);
                     DateTime timeCreated = file.CreationTime;
                     timeList.Add(timeCreated.ToString());
                 }

@@ -496,22 +496,22 @@ namespace Flasher_UserInterface.WorkFlowEngine
 
         private void ExtractProcessorName(string filePath)
         {
-            IHexFileInfo[] AHexFile = { new ExtractMainProHexFileInfo(), new ExtractMX5CCardHexFileInfo() };
+            IHexFileInfo[] hex_file_infos = { new ExtractMainProHexFileInfo(), new ExtractMX5CCardHexFileInfo() };
 
-            foreach (var For_AHexFile in AHexFile)
+            foreach (var hex_file_info in hex_file_infos)
             {
-                hex_result = For_AHexFile.VerifyHexFile(filePath);
+                hex_result = hex_file_info.VerifyHexFile(filePath);
                 if (hex_result.Equals("hex_file_OPEN_OK"))
                 {
-                    extract_pro_hexfile_info = For_AHexFile;
-                    process_name = For_AHexFile.ProcessName;
+                    extract_pro_hexfile_info = hex_file_info;
+                    process_name = hex_file_info.ProcessName;
                     proc_workflow = extract_pro_hexfile_info.ProcWorkFlow;
                     proc_workflow.AddressConstants = extract_pro_hexfile_info.BoardAddress;
                     object_list = extract_pro_hexfile_info.ExtractAppInfo();
                     proc_workflow.IsFlashing = false;
                     break;
                 }
-            }//For_AHexFile
+            }//hex_file_info
 
             if (!hex_result.Equals("hex_file_OPEN_OK"))
             {
