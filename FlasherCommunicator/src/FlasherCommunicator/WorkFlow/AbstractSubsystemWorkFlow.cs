@@ -67,16 +67,6 @@ namespace FlasherCommunicator.WorkFlow
         
         public TProcessor processor;
  
-        readonly int len_two_five_six = 256;
-        readonly int len_Two_Five_Five = 255;
-        readonly int len_Two = 2;
-        readonly int len_Twenty = 20;
-        readonly int len_Fifty = 50;
-        readonly int len_Hundred = 100;
-        readonly int len_Thousand = 1000;
-        readonly int len_One = 1;
-        readonly int len_Three = 3;
-
         public AbstractSubsystemWorkFlow()
         {
             CreateLog();
@@ -232,7 +222,7 @@ namespace FlasherCommunicator.WorkFlow
                     SendFlashMessage(data = CommandFramer.CMND_CHECK_ID_STATUS(), 2, 0);
                     break;
                 case FlashStates.flash_CHECK_PRODUCT_CODE:
-                    SendFlashMessage(data = CommandFramer.CMND_CHECK_PRODUCT_CODE(), len_two_five_six, 0);
+                    SendFlashMessage(data = CommandFramer.CMND_CHECK_PRODUCT_CODE(), FlasherGlobalDefinitions.maxPageSize, 0);
                     break;
                 case FlashStates.flash_ERASE_BLOCKS:
                     SendFlashMessage(data = CommandFramer.CMND_ERASE_BLOCKS(), 0, 0);
@@ -345,9 +335,9 @@ namespace FlasherCommunicator.WorkFlow
                             if (ReceiveMessage != null)
                             {
                                 rxbytedata = Utils.StringToByteArray(ReceiveMessage);
-                                if ((FlasherGlobalDefinitions.FRxMes.Length < FlasherGlobalDefinitions.FQtyBytesExpected) && (FlasherGlobalDefinitions.FRxMes.Length < len_two_five_six))
+                                if ((FlasherGlobalDefinitions.FRxMes.Length < FlasherGlobalDefinitions.FQtyBytesExpected) && (FlasherGlobalDefinitions.FRxMes.Length < FlasherGlobalDefinitions.maxPageSize))
                                 {
-                                    if ((FlasherGlobalDefinitions.FRxcount < len_two_five_six) && (rxbytedata.Length > FlasherGlobalDefinitions.FRxcount))
+                                    if ((FlasherGlobalDefinitions.FRxcount < FlasherGlobalDefinitions.maxPageSize) && (rxbytedata.Length > FlasherGlobalDefinitions.FRxcount))
                                     {
                                         FlasherGlobalDefinitions.FRxMes += (char)rxbytedata[FlasherGlobalDefinitions.FRxcount];
                                         frx_msg += (char)rxbytedata[FlasherGlobalDefinitions.FRxcount];
@@ -450,7 +440,7 @@ namespace FlasherCommunicator.WorkFlow
                                     }
                                     break;
                                 case FlashStates.flash_CHECK_PRODUCT_CODE:
-                                    for (int i = 0; i < len_Two_Five_Five; i++)
+                                    for (int i = 0; i < FlasherGlobalDefinitions.maxPageSize - 1; i++)
                                     {
                                         this.chip_guardata[i] = FlasherGlobalDefinitions.FRxBufferData[i];
                                     }
@@ -498,7 +488,7 @@ namespace FlasherCommunicator.WorkFlow
                                     }
                                     break;
                                 case FlashStates.flash_PROGRAM_PAGE_READ_VERIFY:
-                                    if (rxbytedata != null && rxbytedata.Length == len_two_five_six && VerifySentData())
+                                    if (rxbytedata != null && rxbytedata.Length == FlasherGlobalDefinitions.maxPageSize && VerifySentData())
                                     {
                                         if (Utils.FoundNextPageinHexFile(first_pageaddrs, ref first_pageaddrs))
                                         {
@@ -521,9 +511,9 @@ namespace FlasherCommunicator.WorkFlow
                                     }
                                     break;
                                 case FlashStates.flash_PROGRAM_PAGE_CHECKSUM:
-                                    if (rxbytedata != null && rxbytedata.Length == len_Two)
+                                    if (rxbytedata != null && rxbytedata.Length == 2)
                                     {
-                                        int tRemoteCRC = Convert.ToByte(rxbytedata[0]) + (Convert.ToByte(rxbytedata[1]) * len_two_five_six);
+                                        int tRemoteCRC = Convert.ToByte(rxbytedata[0]) + (Convert.ToByte(rxbytedata[1]) * 256);
                                         if (tRemoteCRC == crc_checksum)
                                         {
                                             if (Utils.FoundNextPageinHexFile(first_pageaddrs, ref first_pageaddrs))
@@ -591,7 +581,7 @@ namespace FlasherCommunicator.WorkFlow
         private bool VerifySentData()
         {
             bool bVerifyStatus = true;
-            for (int counti = 0; counti <= len_Two_Five_Five; counti++)
+            for (int counti = 0; counti <= FlasherGlobalDefinitions.maxPageSize - 1; counti++)
             {
                 if (ftx_pagesent[counti] != FlasherGlobalDefinitions.FRxBufferData[counti])
                 {
@@ -607,9 +597,9 @@ namespace FlasherCommunicator.WorkFlow
         /// <param name="fAddrs">The f addrs.</param>
         private void TxProgramData(int fAddrs)
         {
-            int page = fAddrs / len_two_five_six;
-            int addressMiddle = page % len_two_five_six;
-            int addressHigh = page / len_two_five_six;
+            int page = fAddrs / 256;
+            int addressMiddle = page % 256;
+            int addressHigh = page / 256;
             string tSendAddresses = ((byte)0x41).ToString("X") + addressMiddle.ToString("X2") + addressHigh.ToString("X2");
             crc_checksum = 0;
             int i;
@@ -618,7 +608,7 @@ namespace FlasherCommunicator.WorkFlow
             byte[] bSendAddress = Utils.StringToByteArray(tSendAddresses);
             TransmitBytes(bSendAddress);
             sPageData = string.Empty;
-            for (i = 0; i <= len_Two_Five_Five; i++)
+            for (i = 0; i <= FlasherGlobalDefinitions.maxPageSize - 1; i++)
             {
                 ftx_pagesent[i] = FlasherGlobalDefinitions.FlashArray[fAddrs + i];
                 str = FlasherGlobalDefinitions.FlashArray[fAddrs + i].ToString("X2");
@@ -636,12 +626,12 @@ namespace FlasherCommunicator.WorkFlow
         /// <param name="fAddrs">The f addrs.</param>
         private void TxProgramDataVerify(int fAddrs)
         {
-            int page = fAddrs / len_two_five_six;
-            int addressMiddle = page % len_two_five_six;
-            int addressHigh = page / len_two_five_six;
+            int page = fAddrs / 256;
+            int addressMiddle = page % 256;
+            int addressHigh = page / 256;
             string tSendAddresses = ((byte)0xFF).ToString("X") + addressMiddle.ToString("X2") + addressHigh.ToString("X2");
             byte[] bSendAddress = Utils.StringToByteArray(tSendAddresses);
-            SendFlashMessage(bSendAddress, len_two_five_six, 100);
+            SendFlashMessage(bSendAddress, FlasherGlobalDefinitions.maxPageSize, 100);
         }
 
         /// <summary>
@@ -744,7 +734,7 @@ namespace FlasherCommunicator.WorkFlow
                 frx_buff = "";
                 this.RXDoneEvent(this.frx_states);
             }
-            if (frx_buff.Length > len_Hundred)
+            if (frx_buff.Length > 100)
             {
                 frx_buff = "";
             }            
@@ -771,7 +761,7 @@ namespace FlasherCommunicator.WorkFlow
                 int i;
                 bool flag = false;
                 rx_buff = Utils.HexStringToString(rx_buff);
-                for (i = stx_posn; i < (etx_posn - len_One); i++)
+                for (i = stx_posn; i < (etx_posn - 1); i++)
                 {
                     temp = (byte)rx_buff[i];
                     if (temp == 250)
@@ -859,7 +849,7 @@ namespace FlasherCommunicator.WorkFlow
                 bool brk = false;
 
                 TProgramControl.Base_card_subsystem.Name = "";
-                for (i = 1; i <= len_Twenty; i++)
+                for (i = 1; i <= 20; i++)
                 {
                     c = FlasherGlobalDefinitions.TCommsPacketRecData[7 + i];
                     if (c == 0)
