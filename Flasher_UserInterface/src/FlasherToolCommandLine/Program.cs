@@ -52,8 +52,7 @@ namespace Flasher_UserInterface.ConsoleApp
                     flasher_flow.FlasherDeviceResponse += NoDataResponse;
                     flasher_flow.FlasherProgressChanged += ProgressChanged;
                     StartApplication();
-                    string processor_name = await flasher_flow.GetProcessorName(file_path, 0);
-                    process_name = processor_name;
+                    process_name = await flasher_flow.GetProcessorName(file_path, 0);
 
                     switch (process_name) {
                         case "GoMainProcessor":

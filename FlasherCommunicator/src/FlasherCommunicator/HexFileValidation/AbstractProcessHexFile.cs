@@ -201,7 +201,7 @@ namespace FlasherCommunicator.HexFileValidation
                         ptrBuf[0] += data;
                         if ((importHexFileByteCount & 1) == 0)
                         {
-                            UpdateChecksum((byte)ptrBuf[0]);
+                            UpdateChecksum(ptrBuf[0]);
                             if (hexCount < 0 || hexCount >= hexBuf.Length)
                             {
                                 hexFileError = true;

@@ -71,7 +71,6 @@ namespace FlasherCommunicator.HexFileValidation
                 str_list.Clear();
                 if (File.Exists(fileName))
                 {
-                    str_list.Add(fileName);
                     str_list = File.ReadAllLines(fileName).ToList();
                 }
 
@@ -105,7 +104,7 @@ namespace FlasherCommunicator.HexFileValidation
 
                             for (k = 0; k < hex_record.QtyDataBytes; k++)
                             {
-                                ptr_temp = (byte)ValidateHexFile.HexStrToInt(fileName.Substring((10 ) - 1 + (k * 2), 2));
+                                ptr_temp = (byte)ValidateHexFile.HexStrToInt(fileName.Substring(9 + (k * 2), 2));
                                 if (!ValidFlashAddress(q))
                                 {
                                     str_list.Clear();
@@ -120,7 +119,7 @@ namespace FlasherCommunicator.HexFileValidation
                             FileInformation.Eof_found = true;
                             break;
                         case ext_linaddr_rec:
-                            extended_address = (65536 * ValidateHexFile.HexStrToInt(fileName.Substring((10 ) - 1, hex_record.QtyDataBytes * 2)));
+                            extended_address = (65536 * ValidateHexFile.HexStrToInt(fileName.Substring(9, hex_record.QtyDataBytes * 2)));
                             if (extended_address > 0x0F0000)
                             {
                                 str_list.Clear();
@@ -129,7 +128,7 @@ namespace FlasherCommunicator.HexFileValidation
                             }
                             break;
                         case ext_sega_adr:
-                            extended_address = (16 * ValidateHexFile.HexStrToInt(fileName.Substring((10 ) - 1, hex_record.QtyDataBytes * 2)));
+                            extended_address = (16 * ValidateHexFile.HexStrToInt(fileName.Substring(9, hex_record.QtyDataBytes * 2)));
                             break;
                          default: debug_found = true;
                             break;
@@ -159,7 +158,7 @@ namespace FlasherCommunicator.HexFileValidation
         {
             for (int index = 0; index < FlasherGlobalDefinitions.maximumMemBufferSize; index++)
             { 
-                FlasherGlobalDefinitions.FlashArray[index] =  (Byte)(0xFF);
+                FlasherGlobalDefinitions.FlashArray[index] = FlasherGlobalDefinitions.defaultFlashVerifyData;
             }
         }
         /// <summary>

@@ -151,7 +151,7 @@ namespace FlasherCommunicator.WorkFlow
                 this.CopyArrayStartIndex(SrcArray, HexImageBuffer.BytBuffer, (int)HexImageBuffer.Index, (int)MemLimit.DEFAULT_BLOCK_BUF_BYTES);
                 for (int iCnt = 0; iCnt < MemLimit.DEFAULT_BLOCK_BUF_BYTES; iCnt++)
                 {
-                    if (255 != SrcArray[iCnt])
+                    if (FlasherGlobalDefinitions.defaultFlashVerifyData != SrcArray[iCnt])
                     {
                         isEmptyBlock = false;
                         break;
@@ -171,7 +171,7 @@ namespace FlasherCommunicator.WorkFlow
                 this.txBlockBuf.Address = AddressConstants.EndAddress + HexImageBuffer.Index;
                 this.txBlockBuf.Bytes = MemLimit.DEFAULT_BLOCK_BUF_BYTES;
 
-                this.BuildFlashCMDProg((uint)FlashCommand.PROG_CMD_0x01, (uint)this.txBlockBuf.Address, (uint)this.txBlockBuf.Bytes);
+                this.BuildFlashCMDProg((uint)FlashCommand.PROG_CMD_0x01, this.txBlockBuf.Address, this.txBlockBuf.Bytes);
 
                 this.SendFlashCMD();
                 HexImageBuffer.Index += MemLimit.DEFAULT_BLOCK_BUF_BYTES;
@@ -226,7 +226,7 @@ namespace FlasherCommunicator.WorkFlow
                                 this.rxBlockBuf.LastSec = this.txBlockBuf.LastSec;
                                 this.rxBlockBuf.buffer = new byte[this.txBlockBuf.Bytes];
 
-                                this.rxBlockBuf.Index = (uint)0;
+                                this.rxBlockBuf.Index = 0;
                                 this.BuildFlashCMDProg((uint)FlashCommand.READ_CMD_0x02, this.rxBlockBuf.Address, this.rxBlockBuf.Bytes);
                                 this.SendFlashCMD();
                                 this.FlashProgress = this.FlashProgress + 1;
@@ -360,7 +360,7 @@ namespace FlasherCommunicator.WorkFlow
                         case (uint)FlashCommand.Cmd1_ForceBankSwap_ND:
                             if (true == this.XmodemRxFrame(buffer, numOfBytes))
                             {
-                                int iBankSwapAppErrorCode = (int)this.rxFrame.Buffer[3]; 
+                                int iBankSwapAppErrorCode = this.rxFrame.Buffer[3]; 
                                 if(!isForceBankSwapCalled)
                                 {
                                     if (iBankSwapAppErrorCode == (int)ErrorCode.Success)
@@ -402,7 +402,7 @@ namespace FlasherCommunicator.WorkFlow
                     break;
 
                 case TrxState.E_RX_FORCE_CMD_SWAP_BANK:
-                    int iBankSwapCommandErrorCode = (int)this.rxFrame.Buffer[3];
+                    int iBankSwapCommandErrorCode = this.rxFrame.Buffer[3];
                     switch (iBankSwapCommandErrorCode)
                     {
                         case 1:
@@ -566,7 +566,7 @@ namespace FlasherCommunicator.WorkFlow
                 {
                     num_of_bytes = 128;
                 }
-                this.txFrame.Buffer[0] = 1;
+                this.txFrame.Buffer[0] = Utility.SOH;
                 this.txFrame.Buffer[1] = (byte)this.txFrame.Counter;
                 this.txFrame.Buffer[2] = (byte)((~this.txFrame.Counter) & 0xFF);
                 this.txFrame.Counter++;
@@ -576,7 +576,6 @@ namespace FlasherCommunicator.WorkFlow
                     check_sum += this.txFrame.Buffer[iCnt];
                 }
                 this.txFrame.Buffer[131] = (byte)check_sum;
-                transmitBuffer = new byte[txFrame.Buffer.Length];
                 transmitBuffer = txFrame.Buffer;
                
             }
@@ -607,7 +606,7 @@ namespace FlasherCommunicator.WorkFlow
                 return (uint)ErrorCode.ErrDeviceReq;
             }
             // Checksum only the payload
-            for (byte iCnt = 3; iCnt <= (88 + 42); iCnt++)
+            for (byte iCnt = 3; iCnt <= (128 + 2); iCnt++)
             {
                 check_sum += this.rxFrame.Buffer[iCnt];
             }
@@ -624,8 +623,7 @@ namespace FlasherCommunicator.WorkFlow
         }
         public virtual void XModemAck()
         {
-            byte[] ackBuffer = new byte[] { 0x06 };
-            transmitBuffer = ackBuffer;
+            transmitBuffer = new byte[] { 0x06 };
 
         }
         public virtual void OnProgressChanged()

@@ -397,7 +397,7 @@ namespace FlasherCommunicator.WorkFlow
                                     fFailed = false;
                                     break;
                                 case FlashStates.flash_INITIALISATION_STAGE_16:
-                                    tAck = Convert.ToByte(rxbytedata[0]);
+                                    tAck = rxbytedata[0];
                                     if (tAck == 0xB0)
                                     {
                                         FState = FlashStates.flash_SET_BAUD_RATE;
@@ -408,7 +408,7 @@ namespace FlasherCommunicator.WorkFlow
                                     break;
                                 case FlashStates.flash_SET_BAUD_RATE:
                                     tAck = 0x02;
-                                    if (Convert.ToByte(rxbytedata[0]) == tAck)
+                                    if (rxbytedata[0] == tAck)
                                     {
                                         fFailed = false;
                                         FState = FlashStates.flash_READ_BOOT_VERSION;
@@ -423,8 +423,8 @@ namespace FlasherCommunicator.WorkFlow
                                 case FlashStates.flash_CHECK_ID_STATUS:
                                     if (rxbytedata != null && rxbytedata.Length == 2)
                                     {                                        
-                                        tAck = Convert.ToByte(rxbytedata[0]);
-                                        tTmp = Convert.ToByte(rxbytedata[1]);
+                                        tAck = rxbytedata[0];
+                                        tTmp = rxbytedata[1];
                                         if (tTmp == 0x0C)
                                         {
                                             FState = FlashStates.flash_CHECK_PRODUCT_CODE;
@@ -513,7 +513,7 @@ namespace FlasherCommunicator.WorkFlow
                                 case FlashStates.flash_PROGRAM_PAGE_CHECKSUM:
                                     if (rxbytedata != null && rxbytedata.Length == 2)
                                     {
-                                        int tRemoteCRC = Convert.ToByte(rxbytedata[0]) + (Convert.ToByte(rxbytedata[1]) * 256);
+                                        int tRemoteCRC = rxbytedata[0] + (rxbytedata[1] * 256);
                                         if (tRemoteCRC == crc_checksum)
                                         {
                                             if (Utils.FoundNextPageinHexFile(first_pageaddrs, ref first_pageaddrs))
@@ -600,7 +600,7 @@ namespace FlasherCommunicator.WorkFlow
             int page = fAddrs / 256;
             int addressMiddle = page % 256;
             int addressHigh = page / 256;
-            string tSendAddresses = ((byte)0x41).ToString("X") + addressMiddle.ToString("X2") + addressHigh.ToString("X2");
+            string tSendAddresses = 0x41.ToString("X") + addressMiddle.ToString("X2") + addressHigh.ToString("X2");
             crc_checksum = 0;
             int i;
             string str;
@@ -612,8 +612,7 @@ namespace FlasherCommunicator.WorkFlow
             {
                 ftx_pagesent[i] = FlasherGlobalDefinitions.FlashArray[fAddrs + i];
                 str = FlasherGlobalDefinitions.FlashArray[fAddrs + i].ToString("X2");
-                byte[] j = Utils.StringToByteArray(str);
-                CrcMethod.CrcInputByte(ref crc_checksum, j[0]);
+                CrcMethod.CrcInputByte(ref crc_checksum, ftx_pagesent[i]);
                 sPageData = sPageData + str;
             }
             byte[] tPacketSentData = Utils.StringToByteArray(sPageData);
@@ -629,7 +628,7 @@ namespace FlasherCommunicator.WorkFlow
             int page = fAddrs / 256;
             int addressMiddle = page % 256;
             int addressHigh = page / 256;
-            string tSendAddresses = ((byte)0xFF).ToString("X") + addressMiddle.ToString("X2") + addressHigh.ToString("X2");
+            string tSendAddresses = 0xFF.ToString("X") + addressMiddle.ToString("X2") + addressHigh.ToString("X2");
             byte[] bSendAddress = Utils.StringToByteArray(tSendAddresses);
             SendFlashMessage(bSendAddress, FlasherGlobalDefinitions.maxPageSize, 100);
         }
@@ -687,7 +686,7 @@ namespace FlasherCommunicator.WorkFlow
             CrcMethod.CRCCalculateHexString(data, data.Length, ref crc_low, ref crc_high);
             data = data + crc_low.ToString("X2") + crc_high.ToString("X2");
 
-            data = ((byte)0xFE).ToString("X") + data + ((byte)0xFD).ToString("X");
+            data = 0xFE.ToString("X") + data + 0xFD.ToString("X");
             byte[] output_byte = Utils.StringToByteArray(data);
             return output_byte;
         }

@@ -9,7 +9,7 @@ namespace FlasherCommunicator.WorkFlow
         #region Overridden Methods
         public override void FlashConnectedPanel()
         {
-            base.BuildFlashCMD((byte)0x05, (byte)0x01, 0x00);
+            base.BuildFlashCMD(0x05, 0x01, 0x00);
             base.SendFlashCMD();
         }
         public override void FetchingPanelInformationforProductCode(byte[] buffer)

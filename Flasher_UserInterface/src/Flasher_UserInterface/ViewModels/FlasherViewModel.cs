@@ -541,11 +541,10 @@ namespace Flasher_UserInterface.ViewModels
                 {
                     ReadWriteINI();
                     flasherFlow.FlasherDeviceResponse += DataResponse;
-                    string task_result = await flasherFlow.GetProcessorName(file_path, 0);
-                    process_name = task_result;
+                    process_name = await flasherFlow.GetProcessorName(file_path, 0);
                     FlasherModel.FilePathName = Path.GetFileName(file_path);
                     flasherFlow.FlasherDeviceResponse -= DataResponse;
-                    switch (task_result)
+                    switch (process_name)
                     {
                         case "GOR8CLoopCard":
                             FlasherModel.PathForeground = new BrushConverter().ConvertFromString("#3FA443") as SolidColorBrush;

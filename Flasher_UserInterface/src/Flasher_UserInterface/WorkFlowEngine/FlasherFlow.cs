@@ -373,7 +373,7 @@ namespace Flasher_UserInterface.WorkFlowEngine
                 case "GoMainProcessor":
                 case "MX5CMainProcessor":
                     {
-                        if (proc_workflow.FlashCMD.Id != 0x55)
+                        if (proc_workflow.FlashCMD.Id != (uint)FlashCommand.Cmd1_ForceBankSwap_ND)
                         {
                             NoResponse = 2;
                         }                     
@@ -568,7 +568,6 @@ namespace Flasher_UserInterface.WorkFlowEngine
                         }
                         if (LoopCardIndex != -1)
                         {
-                            int LCard = LoopCardIndex;
                             WorkFlowEvents();
                             if (channel != null)
                             {
@@ -583,7 +582,7 @@ namespace Flasher_UserInterface.WorkFlowEngine
                             }                           
 
                             subsystem_workflow.InitialiseDeviceCommunicator(channel);                            
-                            subsystem_workflow.FlashDevice(LCard);
+                            subsystem_workflow.FlashDevice(LoopCardIndex);
                         }
                         else
                         {
