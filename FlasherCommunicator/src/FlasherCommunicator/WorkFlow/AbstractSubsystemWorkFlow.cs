@@ -668,27 +668,26 @@ namespace FlasherCommunicator.WorkFlow
         /// <param name="data">The data.</param>
         public static byte[] FormPacket(byte packet_id, byte memory_access, int destination, string data)
         {
-            int ii, iii;            
+            int destination_low, destination_high;            
             byte crc_low = 0;
             byte crc_high = 0;
-            ii = destination % 256;
-            iii = (destination >> 8) & 0xff;
+            destination_low = destination % 256;
+            destination_high = (destination >> 8) & 0xff;
 
             if (memory_access != 0)
             {
-                data = packet_id.ToString("X") + memory_access.ToString("X2") + ii.ToString("X2") + iii.ToString("X2") + data;               
+                data = packet_id.ToString("X") + memory_access.ToString("X2") + destination_low.ToString("X2") + destination_high.ToString("X2") + data;               
             }
             else
             {
-                data = packet_id.ToString("X") + ii.ToString("X2") + iii.ToString("X2") + data;
+                data = packet_id.ToString("X") + destination_low.ToString("X2") + destination_high.ToString("X2") + data;
             }
 
             CrcMethod.CRCCalculateHexString(data, data.Length, ref crc_low, ref crc_high);
             data = data + crc_low.ToString("X2") + crc_high.ToString("X2");
 
             data = 0xFE.ToString("X") + data + 0xFD.ToString("X");
-            byte[] output_byte = Utils.StringToByteArray(data);
-            return output_byte;
+            return Utils.StringToByteArray(data);
         }
 
         /// <summary>
