@@ -470,7 +470,7 @@ namespace Flasher_UserInterface.WorkFlowEngine
                     Thread.Sleep(500);
                     subsystem_workflow.InitialiseDeviceCommunicator(channel);
                     subsystem_enquiry_reply = null;
-                    subsystem_workflow.MakeAndSendPacket(((byte)20).ToString("X") + ((byte)object_list[8]).ToString("X"));
+                    subsystem_workflow.MakeAndSendPacket(20.ToString("X") + ((byte)object_list[8]).ToString("X"));
 
                     if (!manual_reset_event.WaitOne(10 * 1000))
                     {
